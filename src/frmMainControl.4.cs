@@ -1,0 +1,95 @@
+using System;
+using System.Windows.Forms;
+using System.IO;
+using System.IO.Compression;
+using Aspose.Email.Outlook;
+using System.Diagnostics;
+using System.Linq;
+
+namespace Nsf2Pdf
+{
+    public partial class frmMainControl : System.Windows.Forms.Form
+    {
+        /// <summary>
+        /// Converts each source in SourceFiles into its own subfolder of the destination folder,
+        /// then reports the result, opens the destination folder in Explorer and opens the
+        /// conversion log.
+        /// </summary>
+        private void StartPageConversion()
+        {
+            try
+            {
+                int j;
+                for (j = 0; j < SourceFiles.Count; j++)
+                {
+                    try
+                    {
+                        // KillThread is checked only between sources, so an abort takes effect
+                        // once the current source has finished.
+                        if (KillThread)
+                        {
+                            break;
+                        }
+
+                        // A source path without a backslash leaves strLastDir empty, so its output
+                        // goes straight into the destination folder.
+                        string strLastDir = string.Empty;
+                        int nPath = SourceFiles[j].ToString().LastIndexOf('\\');
+                        if (nPath != -1) strLastDir = SourceFiles[j].ToString().Substring(nPath + 1);
+
+                        // For example, C:\mail\box.nsf with destination D:\out writes to
+                        // D:\out\box.nsf.
+                        string strDir1 = txtDestinationFolder.Text + "\\" + strLastDir;
+                        System.IO.Directory.CreateDirectory(strDir1);
+                        ReadFolderStructure(5, null, null, strDir1, SourceFiles[j].ToString(), strLastDir);
+
+                    }
+                    catch
+                    {
+                    }
+                }
+
+                string strMsg;
+                if (KillThread) strMsg = "Conversion aborted.";
+                else strMsg = "Conversion completed.";
+
+                strMsg += "\r\n\r\nView the converted files in "+ txtDestinationFolder.Text.Trim();
+                // The destination is captured before killProcess runs, and it is what the later
+                // Directory.Exists check and Explorer use.
+                string strDestinationFolder = txtDestinationFolder.Text;
+                killProcess();
+
+                DialogResult dlgResult = TopMostMessageBox.Show(strMsg, strMessageTitle);
+
+                if (chkIncludeBodyCBChecked)
+                {
+                    strMsg = @"Inline Images extracted from the .eml files can be " +
+                        @"viewed in the folder \2.inlineimages." +
+                        @"It the internal ref is always \2.inlineimages\messageitems\.";
+                    DialogResult dlgResult1 = TopMostMessageBox.Show(strMsg, strMessageTitle);
+                }
+                if (Directory.Exists(strDestinationFolder))
+                {
+                    Process.Start("Explorer.exe", strDestinationFolder);
+                }
+                // A failure to open the log is ignored so that it cannot reach the outer handler's
+                // message box.
+                try
+                {
+                    Process.Start(evhReturnLogFileName(txtDestinationFolder.Text.Trim()));
+                }
+                catch
+                {
+                }
+
+            }
+            catch (Exception ex)
+            {
+                DialogResult dlgResult = System.Windows.Forms.MessageBox.Show(ex.Message);
+            }
+        }
+
+
+
+    }
+}
