@@ -33,8 +33,8 @@ namespace Nsf2Pdf
     {
 
         /// <summary>
-        /// Imports every file in arrFileList into a new Notes database created from a template at
-        /// txtPath. Each message goes into a folder named after its path relative to the parent of
+        /// Imports every file in fileList into a new Notes database created from a template at
+        /// txtLog. Each message goes into a folder named after its path relative to the parent of
         /// strDirZip. One failed message is skipped and the loop goes on.
         /// </summary>
         private void ConvertToNSF()
@@ -72,7 +72,7 @@ namespace Nsf2Pdf
                 catch
                 {
                     strDBPath = "Cannot detect Notes version.\r\nConversion cannot continue.";
-                    TopMostMessageBox.Show(strDBPath, strWindowCaption, MessageBoxButtons.OK);
+                    TopMostMessageBox.Show(strDBPath, Title, MessageBoxButtons.OK);
 
                     SetControlStatus();
 
@@ -86,7 +86,7 @@ namespace Nsf2Pdf
                     objNotesSourceDB = null;
                     objNotesDestDB = null;
 
-                    strDBName = this.txtPath.Text;
+                    strDBName = this.txtLog.Text;
                     // The template is looked up under a data subfolder that depends on the Notes
                     // version segment computed above.
                     strDBPath = "notes/data/" + strNotesIni + "/mt-template.nsf";
@@ -101,7 +101,7 @@ namespace Nsf2Pdf
                 {
                     strDBPath = "Cannot read path.\r\nConversion cannot continue.";
 
-                    TopMostMessageBox.Show(strDBPath, strWindowCaption, MessageBoxButtons.OK);
+                    TopMostMessageBox.Show(strDBPath, Title, MessageBoxButtons.OK);
 
                     SetControlStatus();
                     
@@ -111,7 +111,7 @@ namespace Nsf2Pdf
                 int strCount = strDirZip.Length;
 
                 int nflist = 0;
-                for (nflist = 0; nflist < arrFileList.Count; nflist++)
+                for (nflist = 0; nflist < fileList.Count; nflist++)
                 {
                     try
                     {
@@ -119,10 +119,10 @@ namespace Nsf2Pdf
 
                         string nMessage = "";
                        
-                        int    nStart = arrFileList[nflist].ToString().LastIndexOf('\\');
+                        int    nStart = fileList[nflist].ToString().LastIndexOf('\\');
                         if (nStart != -1)
                         {
-                            nMessage = arrFileList[nflist].ToString().Substring(nStart + 1);
+                            nMessage = fileList[nflist].ToString().Substring(nStart + 1);
                             nStart = nMessage.ToString().LastIndexOf('.');
                             if (nStart != -1)
                                 nMessage = nMessage.ToString().Substring(0, nStart);
@@ -134,7 +134,7 @@ namespace Nsf2Pdf
                         // text is "Export\Inbox\a.eml" and the folder is "Export\Inbox". This
                         // assumes every listed file lies under strDirZip.
                         strCount = strDirZip.LastIndexOf('\\');
-                        strfolder =arrFileList[nflist].ToString().Substring(strCount + 1);
+                        strfolder =fileList[nflist].ToString().Substring(strCount + 1);
                         strCount = strfolder.LastIndexOf('\\');
                         if (strCount!=-1)
                             strfolder= strfolder.Substring(0,strCount);
@@ -145,7 +145,7 @@ namespace Nsf2Pdf
                       
                             // The check runs at index 25, so at most 25 messages (indices 0 to 24)
                             // are imported in trial mode.
-                            if (bConvertMail == true && nflist >= 25)
+                            if (hasDomino == true && nflist >= 25)
                             {
                                 break;
                             }
@@ -153,7 +153,7 @@ namespace Nsf2Pdf
 
                         try
                         {
-                            Aspose.Email.Mail.MailMessage mailMessage = Aspose.Email.Mail.MailMessage.Load(arrFileList[nflist].ToString());
+                            Aspose.Email.Mail.MailMessage mailMessage = Aspose.Email.Mail.MailMessage.Load(fileList[nflist].ToString());
 
                             string tempPath = System.IO.Path.GetTempPath();
                             // The message is saved in MSG Unicode format, even though the name
@@ -270,7 +270,7 @@ namespace Nsf2Pdf
                     strResult = "Stopped.\r\nWork complete!\r\n";
                 else
                     strResult = "Messages have been successfully imported,";
-                strResult += " pls. check " + this.txtPath.Text.Trim();
+                strResult += " pls. check " + this.txtLog.Text.Trim();
 
                 strDBName1 = "";
 
@@ -278,23 +278,23 @@ namespace Nsf2Pdf
                 // This keeps the directory part of the output path, including the trailing
                 // backslash, so that Explorer can open it. A path without a backslash leaves it
                 // empty, and Explorer is not started.
-                strchk = this.txtPath.Text.LastIndexOf('\\');
+                strchk = this.txtLog.Text.LastIndexOf('\\');
 
                 if (strchk != -1)
                 {
-                    strDBName1 = this.txtPath.Text.Substring(0);
+                    strDBName1 = this.txtLog.Text.Substring(0);
                     strDBName1 = strDBName1.Remove(strchk + 1);
                     
                 }
                 SetControlStatus();
 
-                DialogResult result1 = TopMostMessageBox.Show(strResult, strWindowCaption);
+                DialogResult result1 = TopMostMessageBox.Show(strResult, Title);
 
-                if(bConvertMail == true)
+                if(hasDomino == true)
                 {
                     strResult = "Please contact support@vendor.example to get paid full version.";
 
-                    DialogResult result2 = TopMostMessageBox.Show(strResult, strWindowCaption);
+                    DialogResult result2 = TopMostMessageBox.Show(strResult, Title);
                 }
 
 
@@ -308,7 +308,7 @@ namespace Nsf2Pdf
                 try
                 {
                     /////Open Notes Database
-                    Process runNotes = Process.Start(GetRegistry(txtPath.Text.Trim()));
+                    Process runNotes = Process.Start(GetRegistry(txtLog.Text.Trim()));
                 }
                 catch (Exception ex)
                 {
@@ -323,14 +323,14 @@ namespace Nsf2Pdf
         }
 
         /// <summary>
-        /// Builds a Unicode PST at txtPath. It recreates the folder tree under a top folder named
+        /// Builds a Unicode PST at txtLog. It recreates the folder tree under a top folder named
         /// after the last segment of strDirZip, then adds a fixed set of standard folders.
         /// </summary>
         private void ConvertToPst()
         {
             try
             {
-                PersonalStorage objPersonalStorage = PersonalStorage.Create(this.txtPath.Text.Trim(), Aspose.Email.Outlook.Pst.FileFormatVersion.Unicode);
+                PersonalStorage objPersonalStorage = PersonalStorage.Create(this.txtLog.Text.Trim(), Aspose.Email.Outlook.Pst.FileFormatVersion.Unicode);
                 objPersonalStorage.Store.ChangeDisplayName(userName);
 
                 // These names are created under the root after all messages are added, and only if
@@ -351,7 +351,7 @@ namespace Nsf2Pdf
                 ArrayList arrFolderList = new ArrayList();
 
                 int nflist = 0;
-                for (nflist = 0; nflist < arrFileList.Count; nflist++)
+                for (nflist = 0; nflist < fileList.Count; nflist++)
                 {
                     if (bStoped == true) break;
 
@@ -380,7 +380,7 @@ namespace Nsf2Pdf
                     // strCount is the full length of strDirZip, so name is the path relative to
                     // the source folder. For example, "Inbox\Sub\a.eml" walks through Inbox and
                     // then Sub, leaving "a.eml".
-                    string name = arrFileList[nflist].ToString().Substring(strCount + 1);
+                    string name = fileList[nflist].ToString().Substring(strCount + 1);
                     nStart = strDirZip.LastIndexOf('\\');
                     if (nStart != -1)
                         while (nStart != -1)
@@ -402,7 +402,7 @@ namespace Nsf2Pdf
 
                     // The trial cap is checked after the folder walk, so the 26th file's folders
                     // are still created before the loop stops.
-                    if (bConvertMail == true && nflist >= 25)
+                    if (hasDomino == true && nflist >= 25)
                     {
                         break;
                     }
@@ -416,7 +416,7 @@ namespace Nsf2Pdf
                         string entryId;
                         if (pst_folder != null)
                         {
-                            Aspose.Email.Mail.MailMessage mailMessage = Aspose.Email.Mail.MailMessage.Load(arrFileList[nflist].ToString());
+                            Aspose.Email.Mail.MailMessage mailMessage = Aspose.Email.Mail.MailMessage.Load(fileList[nflist].ToString());
                             Aspose.Email.Outlook.MapiMessage mapiMessage = Aspose.Email.Outlook.MapiMessage.FromMailMessage(mailMessage);
                             entryId = pst_folder.AddMessage(mapiMessage);                                
                         }
@@ -443,16 +443,16 @@ namespace Nsf2Pdf
                     strResult = "Stopped.\r\nWork complete!\r\n";
                 else
                     strResult = "Messages have been successfully imported,";
-                strResult += " pls. check " + this.txtPath.Text.Trim();
+                strResult += " pls. check " + this.txtLog.Text.Trim();
 
                 string strDBName1 = "";
 
                 int strchk;
-                strchk = this.txtPath.Text.LastIndexOf('\\');
+                strchk = this.txtLog.Text.LastIndexOf('\\');
 
                 if (strchk != -1)
                 {
-                    strDBName1 = this.txtPath.Text.Substring(0);
+                    strDBName1 = this.txtLog.Text.Substring(0);
                     strDBName1 = strDBName1.Remove(strchk + 1);
                     
                 }
@@ -460,14 +460,14 @@ namespace Nsf2Pdf
 
                 SetControlStatus();
 
-                DialogResult result1 = TopMostMessageBox.Show(strResult, strWindowCaption);
+                DialogResult result1 = TopMostMessageBox.Show(strResult, Title);
 
 
-                if(bConvertMail == true)
+                if(hasDomino == true)
                 {
                     strResult = "Please contact support@vendor.example to get paid full version.";
 
-                    DialogResult result2 = TopMostMessageBox.Show(strResult, strWindowCaption);
+                    DialogResult result2 = TopMostMessageBox.Show(strResult, Title);
                 }
 
 
@@ -478,7 +478,7 @@ namespace Nsf2Pdf
 
                 try
                 {
-                    Process runOutlook = Process.Start(GetRegistry(txtPath.Text.Trim()));
+                    Process runOutlook = Process.Start(GetRegistry(txtLog.Text.Trim()));
                 } catch(Exception ex) { }
             }
             catch (System.Exception ex)

@@ -173,7 +173,6 @@ namespace Nsf2Pdf
 
                                     if (strMsgClassTemp.ToLower().Trim().Contains("folder") || strMsgClassTemp.ToLower().Trim().Contains("inbox") || strMsgClassTemp.ToLower().Trim().Contains("sent") || strMsgClassTemp.ToLower().Trim().Contains("all") || strFormulaValue2 == "Inbox")
                                     {
-                                        blnContacts = true;
                                     }
                                     else if (strMsgClassTemp.ToLower().Trim().Contains("calendar") || strFormulaValue2 == "Appt")
                                     {
@@ -181,7 +180,7 @@ namespace Nsf2Pdf
                                     }
                                     else if (strMsgClassTemp.ToLower().Trim().Contains("contacts") || strFormulaValue2 == "Folder")
                                     {
-                                        blnTasks = true;
+                                        blnContacts = true;
                                     }
                                 }
                                 catch
@@ -595,7 +594,7 @@ namespace Nsf2Pdf
                                                 break;
                                             }
 
-                                            if (blnChkPreview == true && iCntItems >= 25)
+                                            if (hasDomino == true && iCntItems >= 25)
                                             {
                                                 break;
                                             }
@@ -1385,7 +1384,7 @@ namespace Nsf2Pdf
                                                         {
                                                             string strFileName = string.Empty;
                                                             string strPath2 = string.Empty;
-                                                            strFileName = GetAttachmentName(mailMessage, iCntItems2 + 1);
+                                                            strFileName = NewMailSubject(mailMessage, iCntItems2 + 1);
                                                             strPath2 = folderPath + "\\" + strFileName + ".msg";
                                                             if (System.IO.File.Exists(strPath2))
                                                             {
@@ -1412,7 +1411,7 @@ namespace Nsf2Pdf
                                                             {
                                                                 string strFileName = string.Empty;
                                                                 string strPath2 = string.Empty;
-                                                                strFileName = GetAttachmentName(mailMessage, iCntItems2 + 1);
+                                                                strFileName = NewMailSubject(mailMessage, iCntItems2 + 1);
                                                                 strPath2 = folderPath + "\\" + strFileName + ".mht";
                                                                 if (System.IO.File.Exists(strPath2))
                                                                 {
@@ -1443,7 +1442,7 @@ namespace Nsf2Pdf
                                                                     Aspose.Email.Mail.MailMessage msgMailTemp = Aspose.Email.Mail.MailMessage.Load(strPath2);
                                                                     string strFileName = string.Empty;
                                                                     string strPath22 = string.Empty;
-                                                                    strFileName = GetAttachmentName(mailMessage, iCntItems2 + 1);
+                                                                    strFileName = NewMailSubject(mailMessage, iCntItems2 + 1);
                                                                     strPath22 = folderPath + "\\" + strFileName + ".abw";
                                                                     if (System.IO.File.Exists(strPath22))
                                                                     {
@@ -1537,7 +1536,7 @@ namespace Nsf2Pdf
                                                         {
                                                             string strFileName = string.Empty;
                                                             string strPath2 = string.Empty;
-                                                            strFileName = GetAttachmentName(mailMessage, iCntItems2 + 1);
+                                                            strFileName = NewMailSubject(mailMessage, iCntItems2 + 1);
                                                             strPath2 = folderPath + "\\" + strFileName + ".abm";
                                                             if (System.IO.File.Exists(strPath2))
                                                             {
@@ -1642,7 +1641,7 @@ namespace Nsf2Pdf
 
                                                                 string strMsgClassTemp = string.Empty;
                                                                 string strFileName = string.Empty;
-                                                                strMsgClassTemp = GetAttachmentName(msgMailTemp, iCntItems2 + 1);
+                                                                strMsgClassTemp = NewMailSubject(msgMailTemp, iCntItems2 + 1);
                                                                 strFileName = folderPath + "\\" + strMsgClassTemp + ".pdf";
                                                                 if (System.IO.File.Exists(strFileName))
                                                                 {
@@ -1745,7 +1744,7 @@ namespace Nsf2Pdf
                                                         {
                                                             string strFileName = string.Empty;
                                                             string strPath2 = string.Empty;
-                                                            strFileName = GetAttachmentName(mailMessage, iCntItems2 + 1);
+                                                            strFileName = NewMailSubject(mailMessage, iCntItems2 + 1);
                                                             strPath2 = folderPath + "\\" + strFileName + ".abm";
                                                             if (System.IO.File.Exists(strPath2))
                                                             {
@@ -1771,7 +1770,7 @@ namespace Nsf2Pdf
                                                         {
                                                             string strFileName = string.Empty;
                                                             string strPath2 = string.Empty;
-                                                            strFileName = GetAttachmentName(mailMessage, iCntItems2 + 1);
+                                                            strFileName = NewMailSubject(mailMessage, iCntItems2 + 1);
                                                             strPath2 = folderPath + "\\" + strFileName + ".dxl";
                                                             if (System.IO.File.Exists(strPath2))
                                                             {

@@ -11,7 +11,7 @@ namespace Nsf2Pdf
     public partial class frmMainControl : System.Windows.Forms.Form
     {
         /// <summary>
-        /// Converts each source in SourceFiles into its own subfolder of the destination folder,
+        /// Converts each source in fileList into its own subfolder of the destination folder,
         /// then reports the result, opens the destination folder in Explorer and opens the
         /// conversion log.
         /// </summary>
@@ -20,7 +20,7 @@ namespace Nsf2Pdf
             try
             {
                 int j;
-                for (j = 0; j < SourceFiles.Count; j++)
+                for (j = 0; j < fileList.Count; j++)
                 {
                     try
                     {
@@ -34,14 +34,14 @@ namespace Nsf2Pdf
                         // A source path without a backslash leaves strLastDir empty, so its output
                         // goes straight into the destination folder.
                         string strLastDir = string.Empty;
-                        int nPath = SourceFiles[j].ToString().LastIndexOf('\\');
-                        if (nPath != -1) strLastDir = SourceFiles[j].ToString().Substring(nPath + 1);
+                        int nPath = fileList[j].ToString().LastIndexOf('\\');
+                        if (nPath != -1) strLastDir = fileList[j].ToString().Substring(nPath + 1);
 
                         // For example, C:\mail\box.nsf with destination D:\out writes to
                         // D:\out\box.nsf.
-                        string strDir1 = txtDestinationFolder.Text + "\\" + strLastDir;
+                        string strDir1 = txtLog.Text + "\\" + strLastDir;
                         System.IO.Directory.CreateDirectory(strDir1);
-                        ReadFolderStructure(5, null, null, strDir1, SourceFiles[j].ToString(), strLastDir);
+                        ReadFolderStructure(iSavingType, null, null, strDir1, fileList[j].ToString(), strLastDir);
 
                     }
                     catch
@@ -53,20 +53,20 @@ namespace Nsf2Pdf
                 if (KillThread) strMsg = "Conversion aborted.";
                 else strMsg = "Conversion completed.";
 
-                strMsg += "\r\n\r\nView the converted files in "+ txtDestinationFolder.Text.Trim();
+                strMsg += "\r\n\r\nView the converted files in "+ txtLog.Text.Trim();
                 // The destination is captured before killProcess runs, and it is what the later
                 // Directory.Exists check and Explorer use.
-                string strDestinationFolder = txtDestinationFolder.Text;
+                string strDestinationFolder = txtLog.Text;
                 killProcess();
 
-                DialogResult dlgResult = TopMostMessageBox.Show(strMsg, strMessageTitle);
+                DialogResult dlgResult = TopMostMessageBox.Show(strMsg, Title);
 
                 if (chkIncludeBodyCBChecked)
                 {
                     strMsg = @"Inline Images extracted from the .eml files can be " +
                         @"viewed in the folder \2.inlineimages." +
                         @"It the internal ref is always \2.inlineimages\messageitems\.";
-                    DialogResult dlgResult1 = TopMostMessageBox.Show(strMsg, strMessageTitle);
+                    DialogResult dlgResult1 = TopMostMessageBox.Show(strMsg, Title);
                 }
                 if (Directory.Exists(strDestinationFolder))
                 {
@@ -76,7 +76,7 @@ namespace Nsf2Pdf
                 // message box.
                 try
                 {
-                    Process.Start(evhReturnLogFileName(txtDestinationFolder.Text.Trim()));
+                    Process.Start(evhReturnLogFileName(txtLog.Text.Trim()));
                 }
                 catch
                 {

@@ -19,10 +19,10 @@ namespace Nsf2Pdf
 
         int numOfThreads;
         int sleepInterval;
-        private PersonalStorage pstFile;
+        private PersonalStorage objPstWriter;
         private MboxrdStorageWriter mBoxFile;
         private string mboxFileName;
-        private NotesSession ns;
+        private NotesSession objNotesSession;
         private NotesDatabase db;
         private NotesDatabase dbForAddr;
         private NotesDatabase dbForLog;
@@ -186,8 +186,13 @@ namespace Nsf2Pdf
 
 		private void btnstarttest_Click(object sender, EventArgs e)
 		{
-			Process p;
-			p = Process.Start("");
+			strDirZip = txtNsfPath.Text.Trim();
+			iSavingType = arrSavingTypes[comboBoxOutputFomat.SelectedIndex];
+			iSubSavingType = arrSubSavingTypes[comboBoxOutputFomat.SelectedIndex];
+			IsCopyInProgress = true;
+			SetControlsEnabled(false);
+			BackGroundCopierThread = new Thread(new ThreadStart(StartConversion));
+			BackGroundCopierThread.Start();
 		}
 
 		/// <summary>

@@ -1,0 +1,57 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace Nsf2Pdf.Tests
+{
+    public class PdfTests
+    {
+        private static string Run(string strCommand, string strArguments)
+        {
+            ProcessStartInfo objStart = new ProcessStartInfo(strCommand, strArguments) { UseShellExecute = false, RedirectStandardOutput = true };
+            using (Process objProcess = Process.Start(objStart))
+            {
+                string strOutput = objProcess.StandardOutput.ReadToEnd();
+                objProcess.WaitForExit();
+                return strOutput;
+            }
+        }
+
+        [Fact]
+        public void StartWritesOnePdfPerMemoWithItsHeaderTableAndAttachment()
+        {
+            using (Harness objHarness = new Harness())
+            {
+                string strDb = objHarness.Database("mail.nsf",
+                    Harness.Memo("1", "Quarterly report", "2024-03-05 09:07:00", "figures.txt"),
+                    Harness.Memo("2", "Lunch", "2024-03-06 12:30:00"),
+                    Harness.View("($Inbox)", true, true, "1"),
+                    Harness.View("Projects", true, false, "2"));
+                string strOut = Path.Combine(objHarness.strWork, "out");
+                Directory.CreateDirectory(strOut);
+                objHarness.PickFiles(strDb);
+                objHarness.Destination(strOut, true);
+
+                var arrMessages = objHarness.Start(0);
+
+                Assert.StartsWith("Conversion completed.", arrMessages.Single());
+                string strPdf = Path.Combine(strOut, "($Inbox) - 1", "Quarterly report_532024.pdf");
+                Assert.True(File.Exists(strPdf), string.Join(", ", Directory.GetFiles(strOut, "*", SearchOption.AllDirectories)));
+                Assert.True(File.Exists(Path.Combine(strOut, "Folder - Projects - 1", "Lunch_632024.pdf")));
+                Assert.Equal(new[] { "Lunch_632024.pdf", "Quarterly report_532024.pdf" }, Harness.FilesEnding(strOut, ".pdf"));
+
+                string strText = Run("pdftotext", "-layout \"" + strPdf + "\" -");
+                int nBody = strText.IndexOf("See the attached figures.");
+                foreach (string strHeader in new[] { "Date:", "From:", "alice@example.com", "To:", "bob@example.com", "Subject:", "Quarterly report" })
+                    Assert.InRange(strText.IndexOf(strHeader), 0, nBody);
+                Assert.Contains("figures.txt", Run("pdfdetach", "-list \"" + strPdf + "\""));
+
+                string strLog = File.ReadAllText(Path.Combine(strOut, "ConversionLog.txt"));
+                Assert.Contains("Quarterly report_532024.pdf", strLog);
+                Assert.True(objHarness.Get<System.Windows.Forms.Button>("btnstarttest").Enabled);
+            }
+        }
+    }
+}
