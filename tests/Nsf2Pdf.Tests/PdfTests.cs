@@ -53,5 +53,41 @@ namespace Nsf2Pdf.Tests
                 Assert.True(objHarness.Get<System.Windows.Forms.Button>("btnstarttest").Enabled);
             }
         }
+    
+        [Fact]
+        public void EvaluationModeWritesAtMostTwentyFiveItemsOfAView()
+        {
+            using (Harness objHarness = new Harness())
+            {
+                string[] arrUnids = Enumerable.Range(1, 26).Select(n => n.ToString()).ToArray();
+                string strDb = objHarness.Database("many.nsf", string.Concat(arrUnids.Select(u => Harness.Memo(u, "Memo " + u, "2024-03-05 09:07:00"))),
+                    Harness.View("($Inbox)", true, true, arrUnids));
+                string strOut = Path.Combine(objHarness.strWork, "out");
+
+                objHarness.objForm.ReadFolderStructure(2, null, null, strOut, strDb, string.Empty);
+
+                Assert.Equal(25, Harness.FilesEnding(strOut, ".abm").Length);
+            }
+        }
+
+        [Fact]
+        public void NewMailSubjectNamesFilesInEachLayout()
+        {
+            using (Harness objHarness = new Harness())
+            {
+                Aspose.Email.Mail.MailMessage objMail = new Aspose.Email.Mail.MailMessage();
+                objMail.Subject = "Q1: report?";
+                objMail.From = "alice@example.com";
+                objMail.Date = new DateTime(2024, 3, 5, 9, 7, 3);
+                string[] arrExpected = { "Q1_ report__532024", "alice@example.com_Q1_ report__202435", "alice@example.com_Q1_ report__532024",
+                    "532024_alice@example.com_Q1_ report_", "202435_9_7_3_alice@example.com_Q1_ report_", "20243597",
+                    "alice@example.com_20243597", "352024_Q1_ report__alice@example.com", "202435_alice@example.com_Q1_ report_", "17", "" };
+                for (int nLayout = 0; nLayout <= 10; nLayout++)
+                {
+                    objHarness.Set("nMailDateTimeFormat", nLayout);
+                    Assert.Equal(arrExpected[nLayout], objHarness.Call("NewMailSubject", objMail, 17));
+                }
+            }
+        }
     }
 }
