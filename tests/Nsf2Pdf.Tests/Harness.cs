@@ -23,6 +23,8 @@ namespace Nsf2Pdf.Tests
         public Harness()
         {
             Directory.CreateDirectory(strWork);
+            // The Notes import makes its template under the current folder.
+            Directory.SetCurrentDirectory(strWork);
             objForm.Show();
             Application.DoEvents();
         }
