@@ -71,6 +71,35 @@ namespace Nsf2Pdf.Tests
         }
 
         [Fact]
+        public void ClosingTheWindowEndsTheConversionAfterItsCurrentItem()
+        {
+            using (Harness objHarness = new Harness())
+            {
+                string[] arrUnids = Enumerable.Range(1, 20).Select(n => n.ToString()).ToArray();
+                string strDb = objHarness.Database("many.nsf", string.Concat(arrUnids.Select(u => Harness.Memo(u, "Memo " + u, "2024-03-05 09:07:00"))),
+                    Harness.View("($Inbox)", true, true, arrUnids));
+                string strOut = Path.Combine(objHarness.strWork, "out");
+                Directory.CreateDirectory(strOut);
+                objHarness.PickFiles(strDb);
+                objHarness.Destination(strOut, true);
+                // The window is kept open, so that the end of the run can be seen.
+                objHarness.objForm.FormClosing += (sender, e) => e.Cancel = true;
+
+                var arrMessages = objHarness.AnsweringMessageBoxes(delegate
+                {
+                    objHarness.Call("btnstarttest_Click", null, EventArgs.Empty);
+                    while (Harness.FilesEnding(strOut, ".pdf").Length == 0) System.Windows.Forms.Application.DoEvents();
+                    objHarness.objForm.Close();
+                    System.Threading.Thread objThread = objHarness.Get<System.Threading.Thread>("BackGroundCopierThread");
+                    while (objThread.IsAlive) System.Windows.Forms.Application.DoEvents();
+                });
+
+                Assert.StartsWith("Conversion aborted.", arrMessages.Single());
+                Assert.InRange(Harness.FilesEnding(strOut, ".pdf").Length, 1, 3);
+            }
+        }
+
+        [Fact]
         public void NewMailSubjectNamesFilesInEachLayout()
         {
             using (Harness objHarness = new Harness())
