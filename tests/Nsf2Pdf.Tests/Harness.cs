@@ -77,15 +77,16 @@ namespace Nsf2Pdf.Tests
         }
 
         /// <summary>
-        /// Chooses the format and presses Start, then waits for the conversion thread, closing the
-        /// message boxes it shows; gives back their texts.
+        /// Chooses the format and presses Start, runs objWhileRunning, then waits for the conversion
+        /// thread, closing the message boxes it shows; gives back their texts.
         /// </summary>
-        public List<string> Start(int nFormat)
+        public List<string> Start(int nFormat, Action objWhileRunning = null)
         {
             return AnsweringMessageBoxes(delegate
             {
                 Get<ComboBox>("comboBoxOutputFomat").SelectedIndex = nFormat;
                 Call("btnstarttest_Click", null, EventArgs.Empty);
+                if (objWhileRunning != null) objWhileRunning();
                 System.Threading.Thread objThread = Get<System.Threading.Thread>("BackGroundCopierThread");
                 while (objThread.IsAlive)
                 {

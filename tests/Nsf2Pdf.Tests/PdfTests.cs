@@ -85,13 +85,10 @@ namespace Nsf2Pdf.Tests
                 // The window is kept open, so that the end of the run can be seen.
                 objHarness.objForm.FormClosing += (sender, e) => e.Cancel = true;
 
-                var arrMessages = objHarness.AnsweringMessageBoxes(delegate
+                var arrMessages = objHarness.Start(0, delegate
                 {
-                    objHarness.Call("btnstarttest_Click", null, EventArgs.Empty);
                     while (Harness.FilesEnding(strOut, ".pdf").Length == 0) System.Windows.Forms.Application.DoEvents();
                     objHarness.objForm.Close();
-                    System.Threading.Thread objThread = objHarness.Get<System.Threading.Thread>("BackGroundCopierThread");
-                    while (objThread.IsAlive) System.Windows.Forms.Application.DoEvents();
                 });
 
                 Assert.StartsWith("Conversion aborted.", arrMessages.Single());
