@@ -21,9 +21,11 @@ namespace Aspose.Email.Mail
 
         public string DisplayName { get; private set; }
 
+        /// <summary>Parses a text such as "Name &lt;address&gt;"; throws if it is no mail address.</summary>
         public static implicit operator MailAddress(string strAddress)
         {
-            return new MailAddress(strAddress, string.Empty);
+            MimeKit.MailboxAddress objMailbox = MimeKit.MailboxAddress.Parse(strAddress);
+            return new MailAddress(objMailbox.Address, objMailbox.Name);
         }
 
         public override string ToString()
@@ -34,12 +36,11 @@ namespace Aspose.Email.Mail
 
     public class MailAddressCollection : List<MailAddress>
     {
-        /// <summary>Takes a list of addresses parted by commas or semicolons.</summary>
+        /// <summary>Parses a list of addresses parted by commas or semicolons; throws if it is none.</summary>
         public static implicit operator MailAddressCollection(string strAddresses)
         {
             MailAddressCollection arrAddresses = new MailAddressCollection();
-            foreach (string strAddress in (strAddresses ?? string.Empty).Split(',', ';'))
-                if (strAddress.Trim().Length > 0) arrAddresses.Add(strAddress);
+            arrAddresses.AddRange(MimeKit.InternetAddressList.Parse(strAddresses.Replace(';', ',')).Mailboxes.Select(m => new MailAddress(m.Address, m.Name)));
             return arrAddresses;
         }
 

@@ -322,10 +322,16 @@ namespace Domino
             return new NotesMIMEHeader(objDocument, strName == "To" ? "SendTo" : strName);
         }
 
-        /// <summary>Stores the stream's text as this entity's item.</summary>
+        /// <summary>
+        /// Stores the stream's text as this entity's item; HTML as the text that Notes gives back once
+        /// it has turned the part into rich text: without tags, and with entities decoded.
+        /// </summary>
         public void SetContentFromBytes(NotesStream objStream, string strContentType, MIME_ENCODING nEncoding)
         {
-            objDocument.ReplaceItemValue(strItemName, objStream.strText);
+            string strText = objStream.strText;
+            if (strContentType.StartsWith("text/html", StringComparison.OrdinalIgnoreCase))
+                strText = System.Net.WebUtility.HtmlDecode(System.Text.RegularExpressions.Regex.Replace(strText, "<[^>]*>", string.Empty));
+            objDocument.ReplaceItemValue(strItemName, strText);
         }
     }
 

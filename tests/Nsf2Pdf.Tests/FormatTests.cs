@@ -25,7 +25,7 @@ namespace Nsf2Pdf.Tests
         private static string MailDatabase(Harness objHarness)
         {
             return objHarness.Database("mail.nsf",
-                Harness.Memo("1", "Quarterly report", "2024-03-05 09:07:00", "figures.txt"),
+                Harness.Memo("1", "Quarterly report", "2024-03-05 09:07:00", "figures.txt", "Alice Lund &lt;alice@example.com&gt;"),
                 Harness.Memo("2", "From the board", "2024-03-06 12:30:00"),
                 Appointment("3", "Review", "2024-03-07 10:00:00", "2024-03-07 11:00:00"),
                 Appointment("4", "Planning", "2024-03-08 14:00:00", "2024-03-08 15:30:00"),
@@ -62,6 +62,8 @@ namespace Nsf2Pdf.Tests
                 using (var objMsg = new MsgReader.Outlook.Storage.Message(Find(strOut, "Quarterly report_532024.msg")))
                 {
                     Assert.Equal("Quarterly report", objMsg.Subject);
+                    Assert.Equal("alice@example.com", objMsg.Sender.Email);
+                    Assert.Equal("Alice Lund", objMsg.Sender.DisplayName);
                     Assert.Equal("figures.txt", objMsg.Attachments.Cast<MsgReader.Outlook.Storage.Attachment>().Single().FileName);
                 }
                 Assert.Equal(new[] { "Contact_1.abw", "Contact_2.abw" }, Harness.FilesEnding(strOut, ".abw"));
@@ -85,6 +87,7 @@ namespace Nsf2Pdf.Tests
                 string strOut = Convert(objHarness, 2);
 
                 MimeKit.MimeMessage objMime = MimeKit.MimeMessage.Load(Find(strOut, "Quarterly report_532024.abm.eml"));
+                Assert.Equal("Alice Lund", objMime.From.Mailboxes.Single().Name);
                 Assert.Equal("alice@example.com", objMime.From.Mailboxes.Single().Address);
                 Assert.Equal("figures.txt", objMime.Attachments.Single().ContentDisposition.FileName);
                 Assert.Equal(2, Harness.FilesEnding(strOut, ".eml").Length);
@@ -154,7 +157,8 @@ namespace Nsf2Pdf.Tests
             {
                 string strOut = Convert(objHarness, 7);
 
-                Assert.Equal("From the board", MimeKit.MimeMessage.Load(Find(strOut, "From the board_632024.abm")).Subject);
+                Assert.Equal("Quarterly report", MimeKit.MimeMessage.Load(Find(strOut, "Quarterly report_532024.abm")).Subject);
+                Assert.Equal(2, Harness.FilesEnding(strOut, ".abm").Length);
                 Assert.Empty(Harness.FilesEnding(strOut, ".eml"));
             }
         }

@@ -120,13 +120,13 @@ namespace Nsf2Pdf.Tests
             catch { }
         }
 
-        /// <summary>A memo document of the Notes stand-in's database file.</summary>
-        public static string Memo(string strUnid, string strSubject, string strPostedDate, string strAttachment = null)
+        /// <summary>A memo document of the Notes stand-in's database file; strFrom is XML text.</summary>
+        public static string Memo(string strUnid, string strSubject, string strPostedDate, string strAttachment = null, string strFrom = "alice@example.com")
         {
             string strFile = strAttachment == null ? string.Empty :
                 "<attachment name='" + strAttachment + "'>" + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("Q1: 42")) + "</attachment>";
             return "<document unid='" + strUnid + "'><item name='Form'>Memo</item><item name='Subject'>" + strSubject + "</item>" +
-                "<item name='From'>alice@example.com</item><item name='SendTo'>bob@example.com</item>" +
+                "<item name='From'>" + strFrom + "</item><item name='SendTo'>bob@example.com</item>" +
                 "<item name='PostedDate'>" + strPostedDate + "</item><item name='Body'>See the attached figures.</item>" + strFile + "</document>";
         }
 

@@ -61,7 +61,7 @@ namespace Nsf2Pdf.Tests
                 Assert.Equal("Memo", Item("Form"));
                 Assert.Equal("alice@example.com", Item("From").Split('<', '>')[1]);
                 Assert.Equal("2024-03-02 09:07:00", Item("PostedDate"));
-                Assert.Contains("Body of message 1", Item("Body"));
+                Assert.Equal("Body of message 1", Item("Body").Trim());
                 Assert.Equal("figures.txt", (string)objFirst.Element("attachment").Attribute("name"));
 
                 string strOut = Path.Combine(objHarness.strWork, "pdf");
