@@ -10,7 +10,3 @@ if [ ${#arrMissing[@]} -gt 0 ]; then
     apt-get update
     DEBIAN_FRONTEND=noninteractive apt-get install -y "${arrMissing[@]}"
 fi
-# The calendar code asks for the Windows zone name.
-if [ ! -e "/usr/share/zoneinfo/India Standard Time" ]; then
-    ln -s Asia/Kolkata "/usr/share/zoneinfo/India Standard Time"
-fi

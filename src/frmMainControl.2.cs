@@ -35,7 +35,7 @@ namespace Nsf2Pdf
         /// <summary>
         /// Imports every file in fileList into a new Notes database created from a template at
         /// txtLog. Each message goes into a folder named after its path relative to the parent of
-        /// strDirZip. One failed message is skipped and the loop goes on.
+        /// strDirZip. A message that fails is reported and skipped, and the loop goes on.
         /// </summary>
         private void ConvertToNSF()
         {
@@ -240,7 +240,7 @@ namespace Nsf2Pdf
                             
                             { }
                                                             
-                        }catch(Exception ex) { }
+                        }catch(Exception ex) { TopMostMessageBox.Show(fileList[nflist] + "\r\n" + ex.Message, Title); }
 
                         // This reports a one-based count of processed files, including the ones
                         // skipped by a caught error.
@@ -328,9 +328,10 @@ namespace Nsf2Pdf
         /// </summary>
         private void ConvertToPst()
         {
+            PersonalStorage objPersonalStorage = null;
             try
             {
-                PersonalStorage objPersonalStorage = PersonalStorage.Create(this.txtLog.Text.Trim(), Aspose.Email.Outlook.Pst.FileFormatVersion.Unicode);
+                objPersonalStorage = PersonalStorage.Create(this.txtLog.Text.Trim(), Aspose.Email.Outlook.Pst.FileFormatVersion.Unicode);
                 objPersonalStorage.Store.ChangeDisplayName(userName);
 
                 // These names are created under the root after all messages are added, and only if
@@ -421,10 +422,9 @@ namespace Nsf2Pdf
                             entryId = pst_folder.AddMessage(mapiMessage);                                
                         }
                     }
-                    catch(Exception ex) {  }
+                    catch(Exception ex) { TopMostMessageBox.Show(fileList[nflist] + "\r\n" + ex.Message, Title); }
 
-                    // Unlike the Notes path, this reports the zero-based index.
-                    SetProgressBarValue(nflist);
+                    SetProgressBarValue(nflist + 1);
                 }
                 
 
@@ -483,6 +483,8 @@ namespace Nsf2Pdf
             }
             catch (System.Exception ex)
             {
+                if (objPersonalStorage != null) objPersonalStorage.Dispose();
+                SetControlStatus();
                 DialogResult result = MessageBox.Show(ex.Message);
             }
         }
@@ -538,7 +540,7 @@ namespace Nsf2Pdf
                 if (mailMessage.From.ToString().Length > 0)
                 {
                     strName = mailMessage.From.ToString();
-                    strName.Trim();
+                    strName = strName.Trim();
 
                     strName = strName.Replace(':', '_');
                     strName = strName.Replace('*', '_');
@@ -556,17 +558,17 @@ namespace Nsf2Pdf
             catch
             { }
 
-            // Date parts are not zero-padded. For example, 5 March 2024 gives "532024" in layout
-            // 0, and 9:07 gives "97" in layouts 5 and 6.
+            // Date parts but the year have two digits. For example, 5 March 2024 gives "05032024"
+            // in layout 0, and 9:07 gives "0907" in layouts 5 and 6.
             try
             {
-                strDay = mailMessage.Date.Day.ToString();
-                strMonth = mailMessage.Date.Month.ToString();
+                strDay = mailMessage.Date.Day.ToString("00");
+                strMonth = mailMessage.Date.Month.ToString("00");
                 strYear = mailMessage.Date.Year.ToString();
 
-                strHour = mailMessage.Date.Hour.ToString();
-                strMinute = mailMessage.Date.Minute.ToString();
-                strSecond = mailMessage.Date.Second.ToString();
+                strHour = mailMessage.Date.Hour.ToString("00");
+                strMinute = mailMessage.Date.Minute.ToString("00");
+                strSecond = mailMessage.Date.Second.ToString("00");
             }
             catch
             { }

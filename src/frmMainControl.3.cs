@@ -240,7 +240,7 @@ namespace Nsf2Pdf
                                                     {
                                                         try
                                                         {
-                                                            folderInfo_Write = objPstWriter.CreatePredefinedFolder(strSubString2, StandardIpmFolder.Appointments);
+                                                            folderInfo_Write = objPstWriter.CreatePredefinedFolder(strSubString2, StandardIpmFolder.Drafts);
                                                         }
                                                         catch
                                                         {
@@ -258,11 +258,11 @@ namespace Nsf2Pdf
                                                     {
                                                         try
                                                         {
-                                                            folderInfo_Write = objPstWriter.CreatePredefinedFolder(strSubString2, StandardIpmFolder.Contacts);
+                                                            folderInfo_Write = objPstWriter.CreatePredefinedFolder(strSubString2, StandardIpmFolder.SentItems);
                                                         }
                                                         catch
                                                         {
-                                                            folderInfo_Write = objPstWriter.GetPredefinedFolder(StandardIpmFolder.Contacts);
+                                                            folderInfo_Write = objPstWriter.GetPredefinedFolder(StandardIpmFolder.SentItems);
                                                         }
                                                     }
                                                     else
@@ -294,7 +294,7 @@ namespace Nsf2Pdf
                                                     {
                                                         try
                                                         {
-                                                            folderInfo_Write = objPstWriter.CreatePredefinedFolder(strSubString2, StandardIpmFolder.Drafts);
+                                                            folderInfo_Write = objPstWriter.CreatePredefinedFolder(strSubString2, StandardIpmFolder.Tasks);
                                                         }
                                                         catch
                                                         {
@@ -312,7 +312,7 @@ namespace Nsf2Pdf
                                                     {
                                                         try
                                                         {
-                                                            folderInfo_Write = objPstWriter.CreatePredefinedFolder(strSubString2, StandardIpmFolder.DeletedItems);
+                                                            folderInfo_Write = objPstWriter.CreatePredefinedFolder(strSubString2, StandardIpmFolder.Appointments);
                                                         }
                                                         catch
                                                         {
@@ -368,7 +368,7 @@ namespace Nsf2Pdf
                                                     {
                                                         try
                                                         {
-                                                            folderInfo_Write = objPstWriter.CreatePredefinedFolder(strTempLine, StandardIpmFolder.Appointments);
+                                                            folderInfo_Write = objPstWriter.CreatePredefinedFolder(strTempLine, StandardIpmFolder.Drafts);
                                                             break;
                                                         }
                                                         catch
@@ -389,12 +389,12 @@ namespace Nsf2Pdf
                                                     {
                                                         try
                                                         {
-                                                            folderInfo_Write = objPstWriter.CreatePredefinedFolder(strTempLine, StandardIpmFolder.Contacts);
+                                                            folderInfo_Write = objPstWriter.CreatePredefinedFolder(strTempLine, StandardIpmFolder.SentItems);
                                                             break;
                                                         }
                                                         catch
                                                         {
-                                                            folderInfo_Write = objPstWriter.GetPredefinedFolder(StandardIpmFolder.Contacts);
+                                                            folderInfo_Write = objPstWriter.GetPredefinedFolder(StandardIpmFolder.SentItems);
                                                             break;
                                                         }
                                                     }
@@ -431,7 +431,7 @@ namespace Nsf2Pdf
                                                     {
                                                         try
                                                         {
-                                                            folderInfo_Write = objPstWriter.CreatePredefinedFolder(strTempLine, StandardIpmFolder.Drafts);
+                                                            folderInfo_Write = objPstWriter.CreatePredefinedFolder(strTempLine, StandardIpmFolder.Tasks);
                                                             break;
                                                         }
                                                         catch
@@ -452,7 +452,7 @@ namespace Nsf2Pdf
                                                     {
                                                         try
                                                         {
-                                                            folderInfo_Write = objPstWriter.CreatePredefinedFolder(strTempLine, StandardIpmFolder.DeletedItems);
+                                                            folderInfo_Write = objPstWriter.CreatePredefinedFolder(strTempLine, StandardIpmFolder.Appointments);
                                                             break;
                                                         }
                                                         catch
@@ -581,7 +581,7 @@ namespace Nsf2Pdf
                                         }
                                     }
                                 }
-                                catch { }
+                                catch (Exception ex) { TopMostMessageBox.Show(ex.Message, Title); }
 
                                 try
                                 {
@@ -1006,7 +1006,7 @@ namespace Nsf2Pdf
 
                                                     Aspose.Email.Outlook.MapiCalendar objMapiApc = new Aspose.Email.Outlook.MapiCalendar(outlookAppointment.Location, outlookAppointment.Summary, outlookAppointment.Description, outlookAppointment.StartDate, outlookAppointment.EndDate);
 
-                                                    System.TimeZoneInfo objTZI = System.TimeZoneInfo.FindSystemTimeZoneById("India Standard Time");
+                                                    System.TimeZoneInfo objTZI = System.TimeZoneInfo.Local;
                                                     Aspose.Email.Outlook.MapiCalendarTimeZone tz = new Aspose.Email.Outlook.MapiCalendarTimeZone(objTZI);
                                                     objMapiApc.StartDateTimeZone = tz;
 
@@ -1350,8 +1350,7 @@ namespace Nsf2Pdf
                                                             string strAttachmentName = ((object[])item2.Values)[0].ToString();
                                                             string strFilePathMemo = strResMemoPath + "\\" + System.IO.Path.GetFileName(strAttachmentName);
 
-                                                            if (!System.IO.File.Exists(strFilePathMemo))
-                                                                noteDoc.GetAttachment(strAttachmentName).ExtractFile(strFilePathMemo);
+                                                            noteDoc.GetAttachment(strAttachmentName).ExtractFile(strFilePathMemo);
 
                                                             if (System.IO.File.Exists(strFilePathMemo))
                                                                 objMailMessage.Attachments.Add(new Aspose.Email.Mail.Attachment(strFilePathMemo));
@@ -1832,7 +1831,7 @@ namespace Nsf2Pdf
                     if(notesDb != null)
                         notesDb = null;
                 }
-                catch { }
+                catch (Exception ex) { TopMostMessageBox.Show(strTreePath + "\r\n" + ex.Message, Title); }
             }
             catch { }
         }

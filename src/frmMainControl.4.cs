@@ -44,8 +44,9 @@ namespace Nsf2Pdf
                         ReadFolderStructure(iSavingType, null, null, strDir1, fileList[j].ToString(), strLastDir);
 
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        TopMostMessageBox.Show(fileList[j] + "\r\n" + ex.Message, Title);
                     }
                 }
 

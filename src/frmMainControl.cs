@@ -170,12 +170,12 @@ namespace Nsf2Pdf
 			DialogResult result = MessageBox.Show(message, Title, buttont, MessageBoxIcon.Question);
 			if (result == DialogResult.Yes)				
 			{
-				// Kills every running process whose name contains "nsf" in any letter case, not
-				// only this program's own process.
+				// Kills this program's own process, when its name contains "nsf" in any letter
+				// case; other processes are left running.
 				foreach(Process clsProcess in Process.GetProcesses())
 				{					
 					string procName = clsProcess.ProcessName.ToLower();
-					if (procName.Contains("nsf")) clsProcess.Kill();
+					if (procName.Contains("nsf") && clsProcess.Id == Process.GetCurrentProcess().Id) clsProcess.Kill();
 				}
 			}
 		}		
@@ -224,6 +224,7 @@ namespace Nsf2Pdf
 
             
             Text=temp+Title;
+            g.Dispose();
         }
 
         /// <summary>

@@ -10,7 +10,7 @@ namespace Aspose.Email.Outlook.Pst
 {
     public enum FileFormatVersion { Unicode }
 
-    public enum StandardIpmFolder { Inbox, Appointments, Contacts, Notes, Drafts, DeletedItems }
+    public enum StandardIpmFolder { Inbox, Appointments, Notes, Drafts, SentItems, Tasks }
 
     public class FolderInfo
     {
@@ -105,7 +105,7 @@ namespace Aspose.Email.Outlook.Pst
         {
             if (!arrPredefined.ContainsKey(nKind))
             {
-                string[] arrClasses = { "IPF.Note", "IPF.Appointment", "IPF.Contact", "IPF.StickyNote", "IPF.Note", "IPF.Note" };
+                string[] arrClasses = { "IPF.Note", "IPF.Appointment", "IPF.StickyNote", "IPF.Note", "IPF.Note", "IPF.Task" };
                 arrPredefined[nKind] = RootFolder.AddSubFolder(strName, arrClasses[(int)nKind]);
             }
             return arrPredefined[nKind];
@@ -114,7 +114,7 @@ namespace Aspose.Email.Outlook.Pst
         /// <summary>The folder of that kind, made under its standard name when missing.</summary>
         public FolderInfo GetPredefinedFolder(StandardIpmFolder nKind)
         {
-            string[] arrNames = { "Inbox", "Calendar", "Contacts", "Notes", "Drafts", "Deleted Items" };
+            string[] arrNames = { "Inbox", "Calendar", "Notes", "Drafts", "Sent Items", "Tasks" };
             return CreatePredefinedFolder(arrNames[(int)nKind], nKind);
         }
 

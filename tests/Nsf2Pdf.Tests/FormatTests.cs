@@ -26,7 +26,7 @@ namespace Nsf2Pdf.Tests
         {
             return objHarness.Database("mail.nsf",
                 Harness.Memo("1", "Quarterly report", "2024-03-05 09:07:00", "figures.txt", "Alice Lund &lt;alice@example.com&gt;"),
-                Harness.Memo("2", "From the board", "2024-03-06 12:30:00"),
+                Harness.Memo("2", "From the board", "2024-03-06 12:30:00", "figures.txt", "alice@example.com", "Q2: 43"),
                 Appointment("3", "Review", "2024-03-07 10:00:00", "2024-03-07 11:00:00"),
                 Appointment("4", "Planning", "2024-03-08 14:00:00", "2024-03-08 15:30:00"),
                 Person("5", "Carol", "Jones", "carol@example.com"),
@@ -59,21 +59,24 @@ namespace Nsf2Pdf.Tests
             {
                 string strOut = Convert(objHarness, 1);
 
-                using (var objMsg = new MsgReader.Outlook.Storage.Message(Find(strOut, "Quarterly report_532024.msg")))
+                using (var objMsg = new MsgReader.Outlook.Storage.Message(Find(strOut, "Quarterly report_05032024.msg")))
                 {
                     Assert.Equal("Quarterly report", objMsg.Subject);
                     Assert.Equal("alice@example.com", objMsg.Sender.Email);
                     Assert.Equal("Alice Lund", objMsg.Sender.DisplayName);
                     Assert.Equal("figures.txt", objMsg.Attachments.Cast<MsgReader.Outlook.Storage.Attachment>().Single().FileName);
                 }
+                // Each message carries its own file, though both are named figures.txt.
+                using (var objMsg = new MsgReader.Outlook.Storage.Message(Find(strOut, "From the board_06032024.msg")))
+                    Assert.Equal("Q2: 43", System.Text.Encoding.UTF8.GetString(objMsg.Attachments.Cast<MsgReader.Outlook.Storage.Attachment>().Single().Data));
                 Assert.Equal(new[] { "Contact_1.abw", "Contact_2.abw" }, Harness.FilesEnding(strOut, ".abw"));
                 using (var objContact = new MsgReader.Outlook.Storage.Message(Find(strOut, "Contact_2.abw")))
                     Assert.Equal("Dan Smith", objContact.Subject);
 
                 string strCalendar = File.ReadAllText(Find(strOut, "Calendar.aba"));
                 Assert.Equal(2, strCalendar.Split(new[] { "BEGIN:VEVENT" }, StringSplitOptions.None).Length - 1);
-                Assert.Contains("DTSTART;TZID=India Standard Time:20240307T100000", strCalendar);
-                Assert.Contains("DTEND;TZID=India Standard Time:20240308T153000", strCalendar);
+                Assert.Contains("DTSTART;TZID=" + TimeZoneInfo.Local.Id + ":20240307T100000", strCalendar);
+                Assert.Contains("DTEND;TZID=" + TimeZoneInfo.Local.Id + ":20240308T153000", strCalendar);
                 Assert.Contains("SUMMARY:Planning", strCalendar);
                 Assert.Contains("LOCATION:Room 4", strCalendar);
             }
@@ -86,7 +89,7 @@ namespace Nsf2Pdf.Tests
             {
                 string strOut = Convert(objHarness, 2);
 
-                MimeKit.MimeMessage objMime = MimeKit.MimeMessage.Load(Find(strOut, "Quarterly report_532024.abm.eml"));
+                MimeKit.MimeMessage objMime = MimeKit.MimeMessage.Load(Find(strOut, "Quarterly report_05032024.abm.eml"));
                 Assert.Equal("Alice Lund", objMime.From.Mailboxes.Single().Name);
                 Assert.Equal("alice@example.com", objMime.From.Mailboxes.Single().Address);
                 Assert.Equal("figures.txt", objMime.Attachments.Single().ContentDisposition.FileName);
@@ -101,7 +104,7 @@ namespace Nsf2Pdf.Tests
             {
                 string strOut = Convert(objHarness, 3);
 
-                string strHtml = File.ReadAllText(Find(strOut, "Quarterly report_532024.abw"));
+                string strHtml = File.ReadAllText(Find(strOut, "Quarterly report_05032024.abw"));
                 Assert.InRange(strHtml.IndexOf("<b>Subject:</b>"), 0, strHtml.IndexOf("See the attached figures."));
                 Assert.Contains("figures.txt|", strHtml);
                 Assert.Empty(Harness.FilesEnding(strOut, ".msg"));
@@ -115,7 +118,7 @@ namespace Nsf2Pdf.Tests
             {
                 string strOut = Convert(objHarness, 4);
 
-                MimeKit.MimeMessage objMime = MimeKit.MimeMessage.Load(Find(strOut, "Quarterly report_532024.mht"));
+                MimeKit.MimeMessage objMime = MimeKit.MimeMessage.Load(Find(strOut, "Quarterly report_05032024.mht"));
                 Assert.Contains("See the attached figures.", objMime.HtmlBody);
                 Assert.Equal("Quarterly report", objMime.Subject);
             }
@@ -142,7 +145,7 @@ namespace Nsf2Pdf.Tests
             {
                 string strOut = Convert(objHarness, 6);
 
-                XElement objDxl = XElement.Load(Find(strOut, "Quarterly report_532024.dxl"));
+                XElement objDxl = XElement.Load(Find(strOut, "Quarterly report_05032024.dxl"));
                 Assert.Equal("Quarterly report", objDxl.Elements("item").Single(i => (string)i.Attribute("name") == "Subject").Value);
                 Assert.Equal("UTE6IDQy", objDxl.Descendants("filedata").Single().Value);
                 Assert.Equal(new[] { "Contact_1.dxl", "Contact_2.dxl" }, Harness.FilesEnding(strOut, ".dxl").Where(n => n.StartsWith("Contact")));
@@ -157,7 +160,7 @@ namespace Nsf2Pdf.Tests
             {
                 string strOut = Convert(objHarness, 7);
 
-                Assert.Equal("Quarterly report", MimeKit.MimeMessage.Load(Find(strOut, "Quarterly report_532024.abm")).Subject);
+                Assert.Equal("Quarterly report", MimeKit.MimeMessage.Load(Find(strOut, "Quarterly report_05032024.abm")).Subject);
                 Assert.Equal(2, Harness.FilesEnding(strOut, ".abm").Length);
                 Assert.Empty(Harness.FilesEnding(strOut, ".eml"));
             }

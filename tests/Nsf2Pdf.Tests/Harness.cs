@@ -51,8 +51,8 @@ namespace Nsf2Pdf.Tests
             return typeof(frmMainControl).GetField(strName, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
         }
 
-        /// <summary>Runs the action, closing each message box it shows; gives back their texts.</summary>
-        public List<string> AnsweringMessageBoxes(Action objAction)
+        /// <summary>Runs the action, closing each message box it shows (or pressing Yes); gives back their texts.</summary>
+        public List<string> AnsweringMessageBoxes(Action objAction, bool bYes = false)
         {
             List<string> arrTexts = new List<string>();
             Timer objTimer = new Timer { Interval = 100 };
@@ -61,7 +61,8 @@ namespace Nsf2Pdf.Tests
                 foreach (Form objBox in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
                 {
                     arrTexts.Add((string)objBox.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(objBox));
-                    objBox.Close();
+                    if (bYes) objBox.AcceptButton.PerformClick();
+                    else objBox.Close();
                 }
             };
             objTimer.Start();
@@ -121,10 +122,10 @@ namespace Nsf2Pdf.Tests
         }
 
         /// <summary>A memo document of the Notes stand-in's database file; strFrom is XML text.</summary>
-        public static string Memo(string strUnid, string strSubject, string strPostedDate, string strAttachment = null, string strFrom = "alice@example.com")
+        public static string Memo(string strUnid, string strSubject, string strPostedDate, string strAttachment = null, string strFrom = "alice@example.com", string strContent = "Q1: 42")
         {
             string strFile = strAttachment == null ? string.Empty :
-                "<attachment name='" + strAttachment + "'>" + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("Q1: 42")) + "</attachment>";
+                "<attachment name='" + strAttachment + "'>" + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(strContent)) + "</attachment>";
             return "<document unid='" + strUnid + "'><item name='Form'>Memo</item><item name='Subject'>" + strSubject + "</item>" +
                 "<item name='From'>" + strFrom + "</item><item name='SendTo'>bob@example.com</item>" +
                 "<item name='PostedDate'>" + strPostedDate + "</item><item name='Body'>See the attached figures.</item>" + strFile + "</document>";

@@ -37,10 +37,10 @@ namespace Nsf2Pdf.Tests
                 var arrMessages = objHarness.Start(0);
 
                 Assert.StartsWith("Conversion completed.", arrMessages.Single());
-                string strPdf = Path.Combine(strOut, "($Inbox) - 1", "Quarterly report_532024.pdf");
+                string strPdf = Path.Combine(strOut, "($Inbox) - 1", "Quarterly report_05032024.pdf");
                 Assert.True(File.Exists(strPdf), string.Join(", ", Directory.GetFiles(strOut, "*", SearchOption.AllDirectories)));
-                Assert.True(File.Exists(Path.Combine(strOut, "Folder - Projects - 1", "Lunch_632024.pdf")));
-                Assert.Equal(new[] { "Lunch_632024.pdf", "Quarterly report_532024.pdf" }, Harness.FilesEnding(strOut, ".pdf"));
+                Assert.True(File.Exists(Path.Combine(strOut, "Folder - Projects - 1", "Lunch_06032024.pdf")));
+                Assert.Equal(new[] { "Lunch_06032024.pdf", "Quarterly report_05032024.pdf" }, Harness.FilesEnding(strOut, ".pdf"));
 
                 string strText = Run("pdftotext", "-layout \"" + strPdf + "\" -");
                 int nBody = strText.IndexOf("See the attached figures.");
@@ -49,7 +49,7 @@ namespace Nsf2Pdf.Tests
                 Assert.Contains("figures.txt", Run("pdfdetach", "-list \"" + strPdf + "\""));
 
                 string strLog = File.ReadAllText(Path.Combine(strOut, "ConversionLog.txt"));
-                Assert.Contains("Quarterly report_532024.pdf", strLog);
+                Assert.Contains("Quarterly report_05032024.pdf", strLog);
                 Assert.True(objHarness.Get<System.Windows.Forms.Button>("btnstarttest").Enabled);
             }
         }
@@ -105,9 +105,9 @@ namespace Nsf2Pdf.Tests
                 objMail.Subject = "Q1: report?";
                 objMail.From = "alice@example.com";
                 objMail.Date = new DateTime(2024, 3, 5, 9, 7, 3);
-                string[] arrExpected = { "Q1_ report__532024", "alice@example.com_Q1_ report__202435", "alice@example.com_Q1_ report__532024",
-                    "532024_alice@example.com_Q1_ report_", "202435_9_7_3_alice@example.com_Q1_ report_", "20243597",
-                    "alice@example.com_20243597", "352024_Q1_ report__alice@example.com", "202435_alice@example.com_Q1_ report_", "17", "" };
+                string[] arrExpected = { "Q1_ report__05032024", "alice@example.com_Q1_ report__20240305", "alice@example.com_Q1_ report__05032024",
+                    "05032024_alice@example.com_Q1_ report_", "20240305_09_07_03_alice@example.com_Q1_ report_", "202403050907",
+                    "alice@example.com_202403050907", "03052024_Q1_ report__alice@example.com", "20240305_alice@example.com_Q1_ report_", "17", "" };
                 for (int nLayout = 0; nLayout <= 10; nLayout++)
                 {
                     objHarness.Set("nMailDateTimeFormat", nLayout);

@@ -1,3 +1,6 @@
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Xunit;
@@ -21,6 +24,30 @@ namespace Nsf2Pdf.Tests
                 Assert.Equal("PDF", objHarness.Get<ComboBox>("comboBoxOutputFomat").Text);
                 Assert.False(objHarness.Get<Button>("btnUseNatServer").Visible);
                 Assert.True(objHarness.Get<RadioButton>("rbUseMultipleFiles").Checked);
+            }
+        }
+
+        [Fact]
+        public void ExitLeavesOtherProcessesRunning()
+        {
+            using (Harness objHarness = new Harness())
+            {
+                string strOther = Path.Combine(objHarness.strWork, "nsfhelper");
+                File.Copy("/bin/sleep", strOther);
+                using (Process objOther = Process.Start(strOther, "60"))
+                {
+                    try
+                    {
+                        var arrTexts = objHarness.AnsweringMessageBoxes(() => objHarness.Call("btnExit_Click", null, System.EventArgs.Empty), true);
+
+                        Assert.StartsWith("Do you want to close", arrTexts.Single());
+                        Assert.False(objOther.WaitForExit(500));
+                    }
+                    finally
+                    {
+                        if (!objOther.HasExited) objOther.Kill();
+                    }
+                }
             }
         }
     }
