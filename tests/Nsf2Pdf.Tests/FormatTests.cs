@@ -26,7 +26,7 @@ namespace Nsf2Pdf.Tests
         {
             return objHarness.Database("mail.nsf",
                 Harness.Memo("1", "Quarterly report", "2024-03-05 09:07:00", "figures.txt", "Alice Lund &lt;alice@example.com&gt;"),
-                Harness.Memo("2", "From the board", "2024-03-06 12:30:00", "figures.txt", "alice@example.com", "Q2: 43"),
+                Harness.Memo("2", "From the board", "2024-03-06 12:30:00", "figures.txt", strContent: "Q2: 43"),
                 Appointment("3", "Review", "2024-03-07 10:00:00", "2024-03-07 11:00:00"),
                 Appointment("4", "Planning", "2024-03-08 14:00:00", "2024-03-08 15:30:00"),
                 Person("5", "Carol", "Jones", "carol@example.com"),
