@@ -23,20 +23,20 @@ namespace Nsf2Pdf
             this.txtNsfPath = new TextBox();
             this.dataGridView1 = new DataGridView();
             this.label2 = new Label();
-            this.txtOutputFile = new TextBox();
+            this.txtFilesFolder = new TextBox();
             this.comboBoxOutputFomat = new ComboBox();
-            this.btnLoadNsf = new Button();
-            this.txtLog = new TextBox();
-            this.btnstarttest = new Button();
+            this.btnDestination = new Button();
+            this.txtDestination = new TextBox();
+            this.btnStart = new Button();
             this.progBar = new ProgressBar();
             this.lblNumLogFiles = new Label();
             this.btnQuickStart = new Button();
-            this.btnClose = new Button();
+            this.btnVendorPage = new Button();
             this.btnExit = new Button();
             this.btnUseNatServer = new Button();
             this.PictureBox1 = new PictureBox();
             this.openNsfFileDialog = new OpenFileDialog();
-            this.txtFileSaveDialog = new SaveFileDialog();
+            this.saveFileDialog = new SaveFileDialog();
             this.FolderBrowserDialog1 = new FolderBrowserDialog();
 
             this.rbUseMultipleFiles.Text = "Multiple NSF files";
@@ -64,31 +64,31 @@ namespace Nsf2Pdf
             this.dataGridView1.AllowUserToAddRows = false;
             this.dataGridView1.ReadOnly = true;
             this.label2.SetBounds(12, 260, 300, 20);
-            this.txtOutputFile.SetBounds(318, 258, 322, 22);
-            this.txtOutputFile.ReadOnly = true;
+            this.txtFilesFolder.SetBounds(318, 258, 322, 22);
+            this.txtFilesFolder.ReadOnly = true;
 
             this.comboBoxOutputFomat.DropDownStyle = ComboBoxStyle.DropDownList;
             this.comboBoxOutputFomat.Items.AddRange(new object[] { "PDF", "MSG", "EML", "HTML", "MHT", "MBOX", "DXL", "EML without tasks" });
             this.comboBoxOutputFomat.SetBounds(12, 290, 160, 24);
-            this.btnLoadNsf.Text = "Destination...";
-            this.btnLoadNsf.SetBounds(180, 289, 110, 26);
-            this.btnLoadNsf.Click += new System.EventHandler(this.btnLoadNsf_Click);
-            this.txtLog.SetBounds(298, 291, 342, 22);
-            this.txtLog.ReadOnly = true;
-            this.txtFileSaveDialog.Filter = "Lotus Notes database (*.nsf)|*.nsf|Outlook data file (*.pst)|*.pst";
+            this.btnDestination.Text = "Destination...";
+            this.btnDestination.SetBounds(180, 289, 110, 26);
+            this.btnDestination.Click += new System.EventHandler(this.btnDestination_Click);
+            this.txtDestination.SetBounds(298, 291, 342, 22);
+            this.txtDestination.ReadOnly = true;
+            this.saveFileDialog.Filter = "Lotus Notes database (*.nsf)|*.nsf|Outlook data file (*.pst)|*.pst";
 
-            this.btnstarttest.Text = "Start";
-            this.btnstarttest.SetBounds(12, 324, 110, 30);
-            this.btnstarttest.Click += new System.EventHandler(this.btnstarttest_Click);
+            this.btnStart.Text = "Start";
+            this.btnStart.SetBounds(12, 324, 110, 30);
+            this.btnStart.Click += new System.EventHandler(this.btnStart_Click);
             this.progBar.SetBounds(130, 328, 510, 22);
             this.lblNumLogFiles.SetBounds(12, 362, 628, 20);
 
             this.btnQuickStart.Text = "Quick Start";
             this.btnQuickStart.SetBounds(12, 392, 110, 28);
             this.btnQuickStart.Click += new System.EventHandler(this.btnQuickStart_Click);
-            this.btnClose.Text = "Vendor Page";
-            this.btnClose.SetBounds(130, 392, 110, 28);
-            this.btnClose.Click += new System.EventHandler(this.btnClose_Click);
+            this.btnVendorPage.Text = "Vendor Page";
+            this.btnVendorPage.SetBounds(130, 392, 110, 28);
+            this.btnVendorPage.Click += new System.EventHandler(this.btnVendorPage_Click);
             this.btnExit.Text = "Exit";
             this.btnExit.SetBounds(530, 392, 110, 28);
             this.btnExit.Click += new System.EventHandler(this.btnExit_Click);
@@ -98,12 +98,12 @@ namespace Nsf2Pdf
 
             this.ClientSize = new Size(652, 432);
             this.Controls.AddRange(new Control[] { this.rbUseMultipleFiles, this.rbUseDirectory, this.rbMultPathToFile, this.rbUseFile,
-                this.btnLoadLogFile, this.buttonGetNsf, this.txtNsfPath, this.dataGridView1, this.label2, this.txtOutputFile,
-                this.comboBoxOutputFomat, this.btnLoadNsf, this.txtLog, this.btnstarttest, this.progBar, this.lblNumLogFiles,
-                this.btnQuickStart, this.btnClose, this.btnExit, this.btnUseNatServer, this.PictureBox1 });
+                this.btnLoadLogFile, this.buttonGetNsf, this.txtNsfPath, this.dataGridView1, this.label2, this.txtFilesFolder,
+                this.comboBoxOutputFomat, this.btnDestination, this.txtDestination, this.btnStart, this.progBar, this.lblNumLogFiles,
+                this.btnQuickStart, this.btnVendorPage, this.btnExit, this.btnUseNatServer, this.PictureBox1 });
             this.FormBorderStyle = FormBorderStyle.FixedSingle;
             this.MaximizeBox = false;
-            this.Load += new System.EventHandler(this.buttonOK_Click);
+            this.Load += new System.EventHandler(this.frmMainControl_Load);
         }
     }
 }

@@ -34,8 +34,8 @@ namespace Nsf2Pdf
 
         /// <summary>
         /// Imports every file in fileList into a new Notes database created from a template at
-        /// txtLog. Each message goes into a folder named after its path relative to the parent of
-        /// strDirZip. A message that fails is reported and skipped, and the loop goes on.
+        /// txtDestination. Each message goes into a folder named after its path relative to the parent of
+        /// strSourceFolder. A message that fails is reported and skipped, and the loop goes on.
         /// </summary>
         private void ConvertToNSF()
         {
@@ -86,7 +86,7 @@ namespace Nsf2Pdf
                     objNotesSourceDB = null;
                     objNotesDestDB = null;
 
-                    strDBName = this.txtLog.Text;
+                    strDBName = this.txtDestination.Text;
                     // The template is looked up under a data subfolder that depends on the Notes
                     // version segment computed above.
                     strDBPath = "notes/data/" + strNotesIni + "/mt-template.nsf";
@@ -108,14 +108,14 @@ namespace Nsf2Pdf
                     return;
                 }
 
-                int strCount = strDirZip.Length;
+                int strCount = strSourceFolder.Length;
 
                 int nflist = 0;
                 for (nflist = 0; nflist < fileList.Count; nflist++)
                 {
                     try
                     {
-                        if (bStoped == true) break;
+                        if (bStopped == true) break;
 
                         string nMessage = "";
                        
@@ -128,12 +128,12 @@ namespace Nsf2Pdf
                                 nMessage = nMessage.ToString().Substring(0, nStart);
                         }
 
-                        // The offset is the last backslash of strDirZip, so the kept path starts
-                        // with the source folder's own name. For example, with strDirZip
+                        // The offset is the last backslash of strSourceFolder, so the kept path starts
+                        // with the source folder's own name. For example, with strSourceFolder
                         // "C:\mail\Export" and the file "C:\mail\Export\Inbox\a.eml", the kept
                         // text is "Export\Inbox\a.eml" and the folder is "Export\Inbox". This
-                        // assumes every listed file lies under strDirZip.
-                        strCount = strDirZip.LastIndexOf('\\');
+                        // assumes every listed file lies under strSourceFolder.
+                        strCount = strSourceFolder.LastIndexOf('\\');
                         strfolder =fileList[nflist].ToString().Substring(strCount + 1);
                         strCount = strfolder.LastIndexOf('\\');
                         if (strCount!=-1)
@@ -266,11 +266,11 @@ namespace Nsf2Pdf
                 {
                 }
 
-                if (bStoped)/////Stop Button Click
+                if (bStopped)/////Stop Button Click
                     strResult = "Stopped.\r\nWork complete!\r\n";
                 else
                     strResult = "Messages have been successfully imported,";
-                strResult += " pls. check " + this.txtLog.Text.Trim();
+                strResult += " pls. check " + this.txtDestination.Text.Trim();
 
                 strDBName1 = "";
 
@@ -278,11 +278,11 @@ namespace Nsf2Pdf
                 // This keeps the directory part of the output path, including the trailing
                 // backslash, so that Explorer can open it. A path without a backslash leaves it
                 // empty, and Explorer is not started.
-                strchk = this.txtLog.Text.LastIndexOf('\\');
+                strchk = this.txtDestination.Text.LastIndexOf('\\');
 
                 if (strchk != -1)
                 {
-                    strDBName1 = this.txtLog.Text.Substring(0);
+                    strDBName1 = this.txtDestination.Text.Substring(0);
                     strDBName1 = strDBName1.Remove(strchk + 1);
                     
                 }
@@ -308,7 +308,7 @@ namespace Nsf2Pdf
                 try
                 {
                     /////Open Notes Database
-                    Process runNotes = Process.Start(GetRegistry(txtLog.Text.Trim()));
+                    Process runNotes = Process.Start(GetRegistry(txtDestination.Text.Trim()));
                 }
                 catch (Exception ex)
                 {
@@ -323,15 +323,15 @@ namespace Nsf2Pdf
         }
 
         /// <summary>
-        /// Builds a Unicode PST at txtLog. It recreates the folder tree under a top folder named
-        /// after the last segment of strDirZip, then adds a fixed set of standard folders.
+        /// Builds a Unicode PST at txtDestination. It recreates the folder tree under a top folder named
+        /// after the last segment of strSourceFolder, then adds a fixed set of standard folders.
         /// </summary>
         private void ConvertToPst()
         {
             PersonalStorage objPersonalStorage = null;
             try
             {
-                objPersonalStorage = PersonalStorage.Create(this.txtLog.Text.Trim(), Aspose.Email.Outlook.Pst.FileFormatVersion.Unicode);
+                objPersonalStorage = PersonalStorage.Create(this.txtDestination.Text.Trim(), Aspose.Email.Outlook.Pst.FileFormatVersion.Unicode);
                 objPersonalStorage.Store.ChangeDisplayName(userName);
 
                 // These names are created under the root after all messages are added, and only if
@@ -347,24 +347,24 @@ namespace Nsf2Pdf
 
 
                
-                int strCount = strDirZip.Length;
+                int strCount = strSourceFolder.Length;
 
                 ArrayList arrFolderList = new ArrayList();
 
                 int nflist = 0;
                 for (nflist = 0; nflist < fileList.Count; nflist++)
                 {
-                    if (bStoped == true) break;
+                    if (bStopped == true) break;
 
                     Aspose.Email.Outlook.Pst.FolderInfo pst_folder = null;
 
                     string strPstFolder = string.Empty;
                     // This runs for every file. The first call creates the top folder; when a
                     // later call throws, the catch falls back to the Inbox predefined folder.
-                    int nStart = strDirZip.LastIndexOf('\\');
+                    int nStart = strSourceFolder.LastIndexOf('\\');
                     if (nStart != -1)
                     {
-                        strPstFolder = strDirZip.Substring(nStart + 1);
+                        strPstFolder = strSourceFolder.Substring(nStart + 1);
                         try
                         {
                             pst_folder = objPersonalStorage.CreatePredefinedFolder(strPstFolder, StandardIpmFolder.Inbox);
@@ -378,11 +378,11 @@ namespace Nsf2Pdf
                         pst_folder = objPersonalStorage.CreatePredefinedFolder("Deleted Item", StandardIpmFolder.Inbox);
 
 
-                    // strCount is the full length of strDirZip, so name is the path relative to
+                    // strCount is the full length of strSourceFolder, so name is the path relative to
                     // the source folder. For example, "Inbox\Sub\a.eml" walks through Inbox and
                     // then Sub, leaving "a.eml".
                     string name = fileList[nflist].ToString().Substring(strCount + 1);
-                    nStart = strDirZip.LastIndexOf('\\');
+                    nStart = strSourceFolder.LastIndexOf('\\');
                     if (nStart != -1)
                         while (nStart != -1)
                         {
@@ -439,20 +439,20 @@ namespace Nsf2Pdf
                 objPersonalStorage.Dispose();
                 
                 string strResult;
-                if (bStoped)/////Stop Button Click
+                if (bStopped)/////Stop Button Click
                     strResult = "Stopped.\r\nWork complete!\r\n";
                 else
                     strResult = "Messages have been successfully imported,";
-                strResult += " pls. check " + this.txtLog.Text.Trim();
+                strResult += " pls. check " + this.txtDestination.Text.Trim();
 
                 string strDBName1 = "";
 
                 int strchk;
-                strchk = this.txtLog.Text.LastIndexOf('\\');
+                strchk = this.txtDestination.Text.LastIndexOf('\\');
 
                 if (strchk != -1)
                 {
-                    strDBName1 = this.txtLog.Text.Substring(0);
+                    strDBName1 = this.txtDestination.Text.Substring(0);
                     strDBName1 = strDBName1.Remove(strchk + 1);
                     
                 }
@@ -478,7 +478,7 @@ namespace Nsf2Pdf
 
                 try
                 {
-                    Process runOutlook = Process.Start(GetRegistry(txtLog.Text.Trim()));
+                    Process runOutlook = Process.Start(GetRegistry(txtDestination.Text.Trim()));
                 } catch(Exception ex) { }
             }
             catch (System.Exception ex)

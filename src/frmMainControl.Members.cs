@@ -14,13 +14,13 @@ namespace Nsf2Pdf
         private NotesDatabase objNotesDestDB;
         private string strNsfFileName = String.Empty;
         private string strTreePathLabel = String.Empty;
-        private string strDirZip = String.Empty;
+        private string strSourceFolder = String.Empty;
         private string userName = Environment.UserName;
         private int iSavingType = 5;
         private int iSubSavingType;
         private int nMailDateTimeFormat;
         private bool chkIncludeBodyCBChecked;
-        private bool KillThread, bStoped, User_Selected_Close;
+        private bool KillThread, bStopped, User_Selected_Close;
 
         // The ReadFolderStructure type and iSubSavingType of each entry of comboBoxOutputFomat:
         // PDF, MSG, EML, HTML, MHT, MBOX, DXL, EML without tasks.
@@ -48,7 +48,7 @@ namespace Nsf2Pdf
 
         private void LoadControls()
         {
-            Form1_Load();
+            CenterTitle();
             int.TryParse(ConfigurationManager.AppSettings["MailDateTimeFormat"], out nMailDateTimeFormat);
         }
 
@@ -65,7 +65,7 @@ namespace Nsf2Pdf
 
         private void SetControlsEnabled(bool bEnabled)
         {
-            foreach (Control objControl in new Control[] { btnLoadLogFile, buttonGetNsf, btnLoadNsf, btnstarttest, comboBoxOutputFomat })
+            foreach (Control objControl in new Control[] { btnLoadLogFile, buttonGetNsf, btnDestination, btnStart, comboBoxOutputFomat })
                 objControl.Enabled = bEnabled;
         }
 
@@ -92,14 +92,14 @@ namespace Nsf2Pdf
 
         private void buttonGetNsf_Click(object sender, System.EventArgs e)
         {
-            // An empty folder leaves no row to select in PopTextBox; that is swallowed as in
+            // An empty folder leaves no row to select in PopulateFileList; that is swallowed as in
             // btnLoadLogFile_Click.
             try
             {
                 if (FolderBrowserDialog1.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
                     txtNsfPath.Text = FolderBrowserDialog1.SelectedPath;
-                    PopTextBox("Directory", null);
+                    PopulateFileList("Directory", null);
                 }
             }
             catch { }
@@ -108,7 +108,7 @@ namespace Nsf2Pdf
         private void frmMainControl_Closing(object sender, FormClosingEventArgs e)
         {
             KillThread = true;
-            bStoped = true;
+            bStopped = true;
             User_Selected_Close = true;
         }
 
@@ -118,8 +118,8 @@ namespace Nsf2Pdf
         /// </summary>
         private void StartConversion()
         {
-            string strDestination = txtLog.Text.Trim().ToLower();
-            if (productLaunchCommand == "Directory")
+            string strDestination = txtDestination.Text.Trim().ToLower();
+            if (strOutputKind == "Directory")
                 StartPageConversion();
             else if (strDestination.EndsWith(".nsf"))
                 ConvertToNSF();
@@ -131,12 +131,12 @@ namespace Nsf2Pdf
                 SetControlStatus();
         }
 
-        /// <summary>Writes every Notes database of the selection into one PST at txtLog.</summary>
+        /// <summary>Writes every Notes database of the selection into one PST at txtDestination.</summary>
         private void StartPstConversion()
         {
             try
             {
-                objPstWriter = PersonalStorage.Create(txtLog.Text.Trim(), FileFormatVersion.Unicode);
+                objPstWriter = PersonalStorage.Create(txtDestination.Text.Trim(), FileFormatVersion.Unicode);
                 foreach (object objSource in fileList)
                 {
                     if (KillThread) break;
@@ -145,7 +145,7 @@ namespace Nsf2Pdf
                 objPstWriter.Dispose();
                 killProcess();
                 TopMostMessageBox.Show((KillThread ? "Conversion aborted." : "Conversion completed.") +
-                    "\r\n\r\nView the converted files in " + txtLog.Text.Trim(), Title);
+                    "\r\n\r\nView the converted files in " + txtDestination.Text.Trim(), Title);
             }
             catch (Exception ex)
             {

@@ -39,7 +39,7 @@ namespace Nsf2Pdf
 
                         // For example, C:\mail\box.nsf with destination D:\out writes to
                         // D:\out\box.nsf.
-                        string strDir1 = txtLog.Text + "\\" + strLastDir;
+                        string strDir1 = txtDestination.Text + "\\" + strLastDir;
                         System.IO.Directory.CreateDirectory(strDir1);
                         ReadFolderStructure(iSavingType, null, null, strDir1, fileList[j].ToString(), strLastDir);
 
@@ -54,10 +54,10 @@ namespace Nsf2Pdf
                 if (KillThread) strMsg = "Conversion aborted.";
                 else strMsg = "Conversion completed.";
 
-                strMsg += "\r\n\r\nView the converted files in "+ txtLog.Text.Trim();
+                strMsg += "\r\n\r\nView the converted files in "+ txtDestination.Text.Trim();
                 // The destination is captured before killProcess runs, and it is what the later
                 // Directory.Exists check and Explorer use.
-                string strDestinationFolder = txtLog.Text;
+                string strDestinationFolder = txtDestination.Text;
                 killProcess();
 
                 DialogResult dlgResult = TopMostMessageBox.Show(strMsg, Title);
@@ -77,7 +77,7 @@ namespace Nsf2Pdf
                 // message box.
                 try
                 {
-                    Process.Start(evhReturnLogFileName(txtLog.Text.Trim()));
+                    Process.Start(evhReturnLogFileName(txtDestination.Text.Trim()));
                 }
                 catch
                 {

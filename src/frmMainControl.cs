@@ -30,16 +30,16 @@ namespace Nsf2Pdf
         private System.Threading.Thread BackGroundCopierThread;
         private string textToDisplay;
         private IContainer components;
-        private Button btnClose;
+        private Button btnVendorPage;
         private System.Windows.Forms.ProgressBar progBar;
         private OpenFileDialog openFileDialog1;
-        private TextBox txtLog;
+        private TextBox txtDestination;
         private Button btnLoadLogFile;
-        private SaveFileDialog txtFileSaveDialog;
+        private SaveFileDialog saveFileDialog;
         private Button buttonGetNsf;
         private RadioButton rbUseFile;
         private TextBox txtNsfPath;
-        private Button btnLoadNsf;
+        private Button btnDestination;
         private System.Windows.Forms.Label label2;
         private System.Windows.Forms.Label label3;
         private FolderBrowserDialog FolderBrowserDialog1;
@@ -58,10 +58,10 @@ namespace Nsf2Pdf
         private RadioButton rbMultPathToFile;
         private RadioButton rbUseDirectory;
         private RadioButton rbUseMultipleFiles;
-        private Button btnstarttest;
+        private Button btnStart;
         private ComboBox comboBoxOutputFomat;
         private System.Windows.Forms.Label label1;
-        private TextBox txtOutputFile;
+        private TextBox txtFilesFolder;
         private Button btnLoadFile;
         private OpenFileDialog openNsfFileDialog;
         private String fullpath = String.Empty;
@@ -71,7 +71,7 @@ namespace Nsf2Pdf
 		private string Title = String.Empty;
 		private string vendor = String.Empty;
 		private string version = String.Empty;
-        private String productLaunchCommand = String.Empty;
+        private String strOutputKind = String.Empty;
         private ArrayList fileList = new ArrayList();
         public string GlobalFolderName = String.Empty;
         ArrayList files = new ArrayList();
@@ -95,11 +95,11 @@ namespace Nsf2Pdf
         /// Resets the grid to that one empty placeholder row.
         /// </summary>
         private void fillRows_FilesList() {
-            dataGridView1.DataSource = fillFileListArry();              
+            dataGridView1.DataSource = fillFileListArray();              
             dataGridView1.Columns[0].HeaderText = "Files List";
             dataGridView1.Columns[0].Width = 1000;
         }
-        private void btnClose_Click(object sender, System.EventArgs e)
+        private void btnVendorPage_Click(object sender, System.EventArgs e)
         {   
             Process.Start("http://www.vendor-site.example/ltr/pdf.htm");
         }
@@ -111,28 +111,28 @@ namespace Nsf2Pdf
 			{
                 if (openNsfFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
 				{
-                    PopTextBox("Waiting", openNsfFileDialog.FileNames);
+                    PopulateFileList("Waiting", openNsfFileDialog.FileNames);
 					string path = String.Empty;
-					// This runs after PopTextBox, so fileList[0] is the first file picked. The
+					// This runs after PopulateFileList, so fileList[0] is the first file picked. The
 					// output path keeps the trailing backslash, for example "C:\Mail\a.nsf" gives
 					// "C:\Mail\".
 					int ndx = fileList[0].ToString().LastIndexOf('\\');
 					if (ndx != -1)
 					{
 						path = fileList[0].ToString().Substring(0, (ndx + 1));
-						txtOutputFile.Text = path;
+						txtFilesFolder.Text = path;
 					}	
 				}
 			}
 			catch{}
 		}
-		private void btnLoadNsf_Click(object sender, System.EventArgs e)
+		private void btnDestination_Click(object sender, System.EventArgs e)
 		{			
 			// The three multi-file modes write into a new folder. Otherwise a single output file
 			// is chosen.
 			if (rbUseDirectory.Checked || rbMultPathToFile.Checked || rbUseMultipleFiles.Checked) 
 			{					
-				txtLog.Text = String.Empty;
+				txtDestination.Text = String.Empty;
 				FolderBrowserDialog1.SelectedPath = String.Empty;
 				if (FolderBrowserDialog1.ShowDialog() == System.Windows.Forms.DialogResult.OK) 
 				{
@@ -142,23 +142,23 @@ namespace Nsf2Pdf
 					// CreateDirectory does not fail if the folder already exists, so choosing the
 					// same parent twice on one day reuses the folder.
 					DirectoryInfo di = Directory.CreateDirectory(DestDirPath);
-					txtLog.Text = DestDirPath;
+					txtDestination.Text = DestDirPath;
 					// This records which output kind was chosen, a folder or a single file.
-					productLaunchCommand = "Directory";
+					strOutputKind = "Directory";
 				}
 			}
 			else
 			{
 				textToDisplay = String.Empty;
-				txtLog.Text = String.Empty;
+				txtDestination.Text = String.Empty;
 				string datetime = System.DateTime.Now.ToString("MM-dd-yyyy");
 				string filename = "Domino-Notes-" + datetime;					
 				textToDisplay = filename;					
-				txtFileSaveDialog.FileName = filename;
-				if (txtFileSaveDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK) 
+				saveFileDialog.FileName = filename;
+				if (saveFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK) 
 				{
-					txtLog.Text = txtFileSaveDialog.FileName;
-					productLaunchCommand = "File";
+					txtDestination.Text = saveFileDialog.FileName;
+					strOutputKind = "File";
 				}										
 			}
 		}
@@ -184,9 +184,9 @@ namespace Nsf2Pdf
 			System.Diagnostics.Process.Start("http://www.vendor-site.example/pdfwiz.htm");
 		}
 
-		private void btnstarttest_Click(object sender, EventArgs e)
+		private void btnStart_Click(object sender, EventArgs e)
 		{
-			strDirZip = txtNsfPath.Text.Trim();
+			strSourceFolder = txtNsfPath.Text.Trim();
 			iSavingType = arrSavingTypes[comboBoxOutputFomat.SelectedIndex];
 			iSubSavingType = arrSubSavingTypes[comboBoxOutputFomat.SelectedIndex];
 			IsCopyInProgress = true;
@@ -199,7 +199,7 @@ namespace Nsf2Pdf
 		/// Centres the title by prefixing dashes. With a 400 px form, a 100 px title and 5 px
 		/// dashes, centerx1 is 150 and the loop runs 30 times, so the prefix is 31 dashes.
 		/// </summary>
-		private void Form1_Load()
+		private void CenterTitle()
         {
             System.Drawing.Graphics g;
             g=this.CreateGraphics();
@@ -242,7 +242,7 @@ namespace Nsf2Pdf
         /// because it is cleared first, while files and arrayOfFiles keep growing across calls, so
         /// the grid shows every file picked so far.
         /// </summary>
-        private void PopTextBox(string Cmd, string[] arr)
+        private void PopulateFileList(string Cmd, string[] arr)
         {
             ArrayListElement alElement = null;
             string filename;
@@ -320,7 +320,7 @@ namespace Nsf2Pdf
         /// The order matters here: mode and title are set first, then the controls are loaded, then
         /// the grid gets its placeholder row.
         /// </summary>
-        private void buttonOK_Click(object sender, System.EventArgs e)
+        private void frmMainControl_Load(object sender, System.EventArgs e)
         {
             bool retval = WriteRegistry();
             LoadControls();
@@ -381,7 +381,7 @@ namespace Nsf2Pdf
         /// Returns a single row with an empty file name, so the grid has a column to set a header
         /// and width on before any files are chosen.
         /// </summary>
-        private ArrayList fillFileListArry()
+        private ArrayList fillFileListArray()
         {            
             ArrayListElement alElement = null; 
             alElement = new ArrayListElement();

@@ -86,7 +86,7 @@ namespace Nsf2Pdf.Tests
             return AnsweringMessageBoxes(delegate
             {
                 Get<ComboBox>("comboBoxOutputFomat").SelectedIndex = nFormat;
-                Call("btnstarttest_Click", null, EventArgs.Empty);
+                Call("btnStart_Click", null, EventArgs.Empty);
                 if (objWhileRunning != null) objWhileRunning();
                 System.Threading.Thread objThread = Get<System.Threading.Thread>("BackGroundCopierThread");
                 while (objThread.IsAlive)
@@ -98,17 +98,17 @@ namespace Nsf2Pdf.Tests
             });
         }
 
-        /// <summary>Chooses the destination as btnLoadNsf_Click does: a folder, or a file.</summary>
+        /// <summary>Chooses the destination as btnDestination_Click does: a folder, or a file.</summary>
         public void Destination(string strPath, bool bFolder)
         {
-            Get<TextBox>("txtLog").Text = strPath;
-            Set("productLaunchCommand", bFolder ? "Directory" : "File");
+            Get<TextBox>("txtDestination").Text = strPath;
+            Set("strOutputKind", bFolder ? "Directory" : "File");
         }
 
-        /// <summary>Picks files as the open dialog hands them to PopTextBox.</summary>
+        /// <summary>Picks files as the open dialog hands them to PopulateFileList.</summary>
         public void PickFiles(params string[] arrFiles)
         {
-            Call("PopTextBox", "Waiting", arrFiles);
+            Call("PopulateFileList", "Waiting", arrFiles);
         }
 
         public void Dispose()

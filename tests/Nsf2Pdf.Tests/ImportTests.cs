@@ -38,7 +38,7 @@ namespace Nsf2Pdf.Tests
         private static void AddFolder(Harness objHarness, string strFolder)
         {
             objHarness.Get<TextBox>("txtNsfPath").Text = strFolder;
-            objHarness.Call("PopTextBox", "Directory", null);
+            objHarness.Call("PopulateFileList", "Directory", null);
         }
 
         [Fact]
@@ -95,7 +95,7 @@ namespace Nsf2Pdf.Tests
 
                 Assert.Equal("Cannot read path.\r\nConversion cannot continue.", objHarness.Start(0).Single());
 
-                Assert.True(objHarness.Get<Button>("btnstarttest").Enabled);
+                Assert.True(objHarness.Get<Button>("btnStart").Enabled);
                 Assert.False(File.Exists(Path.Combine(objHarness.strWork, "missing", "mail.nsf")));
             }
         }

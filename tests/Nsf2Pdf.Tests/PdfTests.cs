@@ -50,7 +50,7 @@ namespace Nsf2Pdf.Tests
 
                 string strLog = File.ReadAllText(Path.Combine(strOut, "ConversionLog.txt"));
                 Assert.Contains("Quarterly report_05032024.pdf", strLog);
-                Assert.True(objHarness.Get<System.Windows.Forms.Button>("btnstarttest").Enabled);
+                Assert.True(objHarness.Get<System.Windows.Forms.Button>("btnStart").Enabled);
             }
         }
     
