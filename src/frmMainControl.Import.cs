@@ -44,8 +44,8 @@ namespace Nsf2Pdf
             {
                 String strDBName = "";
                 String strDBPath = "";
-                String strNotesIni = string.Empty;
-                string strDBName1 = "";
+                String strVersionFolder = string.Empty;
+                string strOutputFolder = "";
                 string strfolder="";
                 string strResult;
 
@@ -55,18 +55,18 @@ namespace Nsf2Pdf
                     SetProgressBarValue(-1);
                     objNotesSession = new NotesSession();
                     objNotesSession.Initialize("");
-                    strResult = objNotesSession.NotesVersion.ToString();
+                    strResult = objNotesSession.NotesVersion;
                     strResult = strResult.Replace(CountryCodeToString("rel"), "");
                     // Takes the first three characters of the version text. Text shorter than that
                     // throws, and the catch below reports that the version cannot be detected.
-                    strNotesIni = strResult.Substring(0, 3);
+                    strVersionFolder = strResult.Substring(0, 3);
                     
-                    if (strNotesIni.Length > 0)
+                    if (strVersionFolder.Length > 0)
                     {
                          // The digits 8 and 9 are stripped out, so the result is the text left
                          // over, and that is what gets used as the template's subfolder name.
-                         strNotesIni  = strNotesIni.Replace("8", "");
-                         strNotesIni  = strNotesIni.Replace("9", "");
+                         strVersionFolder  = strVersionFolder.Replace("8", "");
+                         strVersionFolder  = strVersionFolder.Replace("9", "");
                     }
                 }
                 catch
@@ -89,7 +89,7 @@ namespace Nsf2Pdf
                     strDBName = this.txtDestination.Text;
                     // The template is looked up under a data subfolder that depends on the Notes
                     // version segment computed above.
-                    strDBPath = "notes/data/" + strNotesIni + "/mt-template.nsf";
+                    strDBPath = "notes/data/" + strVersionFolder + "/mt-template.nsf";
                     objNotesDatabase = objNotesSession.GetDatabase("", strDBPath, true);
 
                     // A failure here, or in opening the template, ends the conversion before any
@@ -108,7 +108,7 @@ namespace Nsf2Pdf
                     return;
                 }
 
-                int strCount = strSourceFolder.Length;
+                int nIndex = strSourceFolder.Length;
 
                 int nflist = 0;
                 for (nflist = 0; nflist < fileList.Count; nflist++)
@@ -117,27 +117,16 @@ namespace Nsf2Pdf
                     {
                         if (bStopped == true) break;
 
-                        string nMessage = "";
-                       
-                        int    nStart = fileList[nflist].ToString().LastIndexOf('\\');
-                        if (nStart != -1)
-                        {
-                            nMessage = fileList[nflist].ToString().Substring(nStart + 1);
-                            nStart = nMessage.ToString().LastIndexOf('.');
-                            if (nStart != -1)
-                                nMessage = nMessage.ToString().Substring(0, nStart);
-                        }
-
                         // The offset is the last backslash of strSourceFolder, so the kept path starts
                         // with the source folder's own name. For example, with strSourceFolder
                         // "C:\mail\Export" and the file "C:\mail\Export\Inbox\a.eml", the kept
                         // text is "Export\Inbox\a.eml" and the folder is "Export\Inbox". This
                         // assumes every listed file lies under strSourceFolder.
-                        strCount = strSourceFolder.LastIndexOf('\\');
-                        strfolder =fileList[nflist].ToString().Substring(strCount + 1);
-                        strCount = strfolder.LastIndexOf('\\');
-                        if (strCount!=-1)
-                            strfolder= strfolder.Substring(0,strCount);
+                        nIndex = strSourceFolder.LastIndexOf('\\');
+                        strfolder =fileList[nflist].ToString().Substring(nIndex + 1);
+                        nIndex = strfolder.LastIndexOf('\\');
+                        if (nIndex!=-1)
+                            strfolder= strfolder.Substring(0,nIndex);
                         else
                             strfolder="";
                        
@@ -177,7 +166,7 @@ namespace Nsf2Pdf
                                     String strSubject;
 
                                     strMailFrom = mailMessagecopy.From.ToString();
-                                    strSubject = mailMessage.Subject.ToString();
+                                    strSubject = mailMessage.Subject;
 
                                     NotesStream notesStream = objNotesSession.CreateStream();
                                     NotesDocument notesDoc = objNotesDestDB.CreateDocument();
@@ -272,23 +261,20 @@ namespace Nsf2Pdf
                     strResult = "Messages have been successfully imported,";
                 strResult += " pls. check " + this.txtDestination.Text.Trim();
 
-                strDBName1 = "";
-
-                int strchk;
+                int nLastSlash;
                 // This keeps the directory part of the output path, including the trailing
                 // backslash, so that Explorer can open it. A path without a backslash leaves it
                 // empty, and Explorer is not started.
-                strchk = this.txtDestination.Text.LastIndexOf('\\');
+                nLastSlash = this.txtDestination.Text.LastIndexOf('\\');
 
-                if (strchk != -1)
+                if (nLastSlash != -1)
                 {
-                    strDBName1 = this.txtDestination.Text.Substring(0);
-                    strDBName1 = strDBName1.Remove(strchk + 1);
+                    strOutputFolder = this.txtDestination.Text.Remove(nLastSlash + 1);
                     
                 }
                 SetControlStatus();
 
-                DialogResult result1 = TopMostMessageBox.Show(strResult, Title);
+                TopMostMessageBox.Show(strResult, Title);
 
                 if(hasDomino == true)
                 {
@@ -299,16 +285,16 @@ namespace Nsf2Pdf
 
 
 
-                if (Directory.Exists(strDBName1))
+                if (Directory.Exists(strOutputFolder))
                 {
-                    Process processRun = Process.Start("explorer.exe", strDBName1);
+                    Process.Start("explorer.exe", strOutputFolder);
                 }
                 
 
                 try
                 {
                     /////Open Notes Database
-                    Process runNotes = Process.Start(GetRegistry(txtDestination.Text.Trim()));
+                    Process.Start(GetRegistry(txtDestination.Text.Trim()));
                 }
                 catch (Exception ex)
                 {
@@ -335,21 +321,19 @@ namespace Nsf2Pdf
                 objPersonalStorage.Store.ChangeDisplayName(userName);
 
                 // These names are created under the root after all messages are added, and only if
-                // they are not already present. The returned indices are not read later.
+                // they are not already present.
                 ArrayList arrFolders = new ArrayList();
                 arrFolders.Add("Deleted Item");
-                int nDelFolder = arrFolders.Add("Deleted Items");
+                arrFolders.Add("Deleted Items");
                 arrFolders.Add("Sent Item");
-                int nSendFolder = arrFolders.Add("Sent Items");
-                int nCalendarFolder = arrFolders.Add("Calendar");
-                int nContactsFolder = arrFolders.Add("Contacts");
-                int nTaskFolder = arrFolders.Add("Task");
+                arrFolders.Add("Sent Items");
+                arrFolders.Add("Calendar");
+                arrFolders.Add("Contacts");
+                arrFolders.Add("Task");
 
 
                
-                int strCount = strSourceFolder.Length;
-
-                ArrayList arrFolderList = new ArrayList();
+                int nSourceLength = strSourceFolder.Length;
 
                 int nflist = 0;
                 for (nflist = 0; nflist < fileList.Count; nflist++)
@@ -378,10 +362,10 @@ namespace Nsf2Pdf
                         pst_folder = objPersonalStorage.CreatePredefinedFolder("Deleted Item", StandardIpmFolder.Inbox);
 
 
-                    // strCount is the full length of strSourceFolder, so name is the path relative to
+                    // nSourceLength is the full length of strSourceFolder, so name is the path relative to
                     // the source folder. For example, "Inbox\Sub\a.eml" walks through Inbox and
                     // then Sub, leaving "a.eml".
-                    string name = fileList[nflist].ToString().Substring(strCount + 1);
+                    string name = fileList[nflist].ToString().Substring(nSourceLength + 1);
                     nStart = strSourceFolder.LastIndexOf('\\');
                     if (nStart != -1)
                         while (nStart != -1)
@@ -408,18 +392,16 @@ namespace Nsf2Pdf
                         break;
                     }
 
-                    arrFolderList.Clear();
                     
                     
 
                     try
                     {
-                        string entryId;
                         if (pst_folder != null)
                         {
                             Aspose.Email.Mail.MailMessage mailMessage = Aspose.Email.Mail.MailMessage.Load(fileList[nflist].ToString());
                             Aspose.Email.Outlook.MapiMessage mapiMessage = Aspose.Email.Outlook.MapiMessage.FromMailMessage(mailMessage);
-                            entryId = pst_folder.AddMessage(mapiMessage);                                
+                            pst_folder.AddMessage(mapiMessage);                                
                         }
                     }
                     catch(Exception ex) { TopMostMessageBox.Show(fileList[nflist] + "\r\n" + ex.Message, Title); }
@@ -445,22 +427,21 @@ namespace Nsf2Pdf
                     strResult = "Messages have been successfully imported,";
                 strResult += " pls. check " + this.txtDestination.Text.Trim();
 
-                string strDBName1 = "";
+                string strOutputFolder = "";
 
-                int strchk;
-                strchk = this.txtDestination.Text.LastIndexOf('\\');
+                int nLastSlash;
+                nLastSlash = this.txtDestination.Text.LastIndexOf('\\');
 
-                if (strchk != -1)
+                if (nLastSlash != -1)
                 {
-                    strDBName1 = this.txtDestination.Text.Substring(0);
-                    strDBName1 = strDBName1.Remove(strchk + 1);
+                    strOutputFolder = this.txtDestination.Text.Remove(nLastSlash + 1);
                     
                 }
 
 
                 SetControlStatus();
 
-                DialogResult result1 = TopMostMessageBox.Show(strResult, Title);
+                TopMostMessageBox.Show(strResult, Title);
 
 
                 if(hasDomino == true)
@@ -471,21 +452,21 @@ namespace Nsf2Pdf
                 }
 
 
-                if (Directory.Exists(strDBName1))
+                if (Directory.Exists(strOutputFolder))
                 {
-                    Process processRun = Process.Start("explorer.exe", strDBName1);
+                    Process.Start("explorer.exe", strOutputFolder);
                 }
 
                 try
                 {
-                    Process runOutlook = Process.Start(GetRegistry(txtDestination.Text.Trim()));
+                    Process.Start(GetRegistry(txtDestination.Text.Trim()));
                 } catch(Exception ex) { }
             }
             catch (System.Exception ex)
             {
                 if (objPersonalStorage != null) objPersonalStorage.Dispose();
                 SetControlStatus();
-                DialogResult result = MessageBox.Show(ex.Message);
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -497,7 +478,7 @@ namespace Nsf2Pdf
         /// </summary>
         string NewMailSubject(Aspose.Email.Mail.MailMessage mailMessage, int CounterMail)
         {
-            string outFolderPath = string.Empty;
+            string strFileName = string.Empty;
             String strSubject = "";
             String strName = "";
             String strDay = "";
@@ -511,11 +492,10 @@ namespace Nsf2Pdf
             {
                 // A null subject throws here, the catch swallows it, and the subject part stays
                 // empty.
-                if (mailMessage.Subject.ToString().Length > 0)
+                if (mailMessage.Subject.Length > 0)
                 {
 
-                    strSubject = mailMessage.Subject.ToString();
-                    String sTemp2 = strSubject.Trim();
+                    strSubject = mailMessage.Subject;
                     // Replaces the characters that Windows forbids in file names, plus tab and
                     // newline, with underscores.
                     strSubject = strSubject.Replace(':', '_');
@@ -577,28 +557,28 @@ namespace Nsf2Pdf
             // Layouts 0 to 8 join the parts with underscores, where the chosen layout places them.
             // Layout 9 uses only the counter passed in.
             if (nMailDateTimeFormat == 0)
-                outFolderPath = strSubject + "_" + "" + strDay + "" + "" + strMonth + "" + "" + strYear;
+                strFileName = strSubject + "_" + strDay + strMonth + strYear;
             else if (nMailDateTimeFormat == 1)
-                outFolderPath = strName + "_" + strSubject + "_" + "" + strYear + "" + "" + strMonth + "" + "" + strDay;
+                strFileName = strName + "_" + strSubject + "_" + strYear + strMonth + strDay;
             else if (nMailDateTimeFormat == 2)
-                outFolderPath = strName + "_" + strSubject + "_" + "" + strDay + "" + "" + strMonth + "" + "" + strYear;
+                strFileName = strName + "_" + strSubject + "_" + strDay + strMonth + strYear;
             else if (nMailDateTimeFormat == 3)
-                outFolderPath = "" + strDay + "" + "" + strMonth + "" + "" + strYear + "_" + strName + "_" + strSubject;
+                strFileName = strDay + strMonth + strYear + "_" + strName + "_" + strSubject;
             else if (nMailDateTimeFormat == 4)
-                outFolderPath = "" + strYear + "" + "" + strMonth + "" + "" + strDay + "_" + strHour + "_" + strMinute + "_" + strSecond + "_" + strName + "_" + strSubject;
+                strFileName = strYear + strMonth + strDay + "_" + strHour + "_" + strMinute + "_" + strSecond + "_" + strName + "_" + strSubject;
             else if (nMailDateTimeFormat == 5)
-                outFolderPath = "" + strYear + "" + "" + strMonth + "" + "" + strDay + "" + "" + strHour + strMinute;
+                strFileName = strYear + strMonth + strDay + strHour + strMinute;
             else if (nMailDateTimeFormat == 6)
-                outFolderPath = strName + "_" + "" + strYear + "" + "" + strMonth + "" + "" + strDay + "" + "" + strHour + strMinute;
+                strFileName = strName + "_" + strYear + strMonth + strDay + strHour + strMinute;
             else if (nMailDateTimeFormat == 7)
-                outFolderPath = "" + strMonth + "" + "" + strDay + "" + "" + strYear + "_" + strSubject + "_" + strName;
+                strFileName = strMonth + strDay + strYear + "_" + strSubject + "_" + strName;
             else if (nMailDateTimeFormat == 8)
-                outFolderPath = "" + strYear + "" + "" + strMonth + "" + "" + strDay + "_" + strName + "_" + strSubject;
+                strFileName = strYear + strMonth + strDay + "_" + strName + "_" + strSubject;
             else if (nMailDateTimeFormat == 9)
-                outFolderPath = CounterMail.ToString();
+                strFileName = CounterMail.ToString();
 
 
-            return outFolderPath;
+            return strFileName;
         }
 
     }

@@ -76,11 +76,6 @@ namespace Nsf2Pdf
             Invoke(new MethodInvoker(delegate { SetControlsEnabled(true); IsCopyInProgress = false; }));
         }
 
-        private void killProcess()
-        {
-            SetControlStatus();
-        }
-
         /// <summary>Writes the conversion log, the files now in strFolder, and gives back its path.</summary>
         private string evhReturnLogFileName(string strFolder)
         {
@@ -143,7 +138,7 @@ namespace Nsf2Pdf
                     ReadFolderStructure(0, null, objPstWriter.RootFolder, String.Empty, objSource.ToString(), String.Empty);
                 }
                 objPstWriter.Dispose();
-                killProcess();
+                SetControlStatus();
                 TopMostMessageBox.Show((KillThread ? "Conversion aborted." : "Conversion completed.") +
                     "\r\n\r\nView the converted files in " + txtDestination.Text.Trim(), Title);
             }

@@ -55,10 +55,10 @@ namespace Nsf2Pdf
                 else strMsg = "Conversion completed.";
 
                 strMsg += "\r\n\r\nView the converted files in "+ txtDestination.Text.Trim();
-                // The destination is captured before killProcess runs, and it is what the later
+                // The destination is captured before SetControlStatus runs, and it is what the later
                 // Directory.Exists check and Explorer use.
                 string strDestinationFolder = txtDestination.Text;
-                killProcess();
+                SetControlStatus();
 
                 DialogResult dlgResult = TopMostMessageBox.Show(strMsg, Title);
 
