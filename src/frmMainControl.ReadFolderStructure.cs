@@ -48,12 +48,12 @@ namespace Nsf2Pdf
                         {
                             if (!System.IO.Directory.Exists(strResTempPath))
                             {
-                                System.IO.DirectoryInfo objDirInfoTemp4444dd = System.IO.Directory.CreateDirectory(strResTempPath);
+                                System.IO.Directory.CreateDirectory(strResTempPath);
                             }
                             else
                             {
                                 System.IO.Directory.Delete(strResTempPath, true);
-                                System.IO.DirectoryInfo objDirInfoTemp4444ddd = System.IO.Directory.CreateDirectory(strResTempPath);
+                                System.IO.Directory.CreateDirectory(strResTempPath);
                             }
                         }
                         catch { }
@@ -64,12 +64,12 @@ namespace Nsf2Pdf
                         {
                             if (!System.IO.Directory.Exists(strResMemoPath))
                             {
-                                System.IO.DirectoryInfo objDirInfoTemp4444d = System.IO.Directory.CreateDirectory(strResMemoPath);
+                                System.IO.Directory.CreateDirectory(strResMemoPath);
                             }
                             else
                             {
                                 System.IO.Directory.Delete(strResMemoPath, true);
-                                System.IO.DirectoryInfo objDirInfoTemp4444dddd = System.IO.Directory.CreateDirectory(strResMemoPath);
+                                System.IO.Directory.CreateDirectory(strResMemoPath);
                             }
                         }
                         catch { }
@@ -81,13 +81,13 @@ namespace Nsf2Pdf
                         Domino.NotesViewNavigator notesViewNav = notesView.CreateViewNav(0);
                         Domino.NotesViewEntry notesViewEntry = notesViewNav.GetFirstDocument();
 
-                        Domino.NotesDocument notesDoc2q;
-                        Domino.NotesItem notesItem2w;
+                        Domino.NotesDocument notesDocFirst;
+                        Domino.NotesItem notesItemText;
                         try
                         {
-                            notesDoc2q = notesViewEntry.Document;
-                            notesItem2w = notesDoc2q.GetFirstItem("$TEXT");
-                            if (notesItem2w.Text != null) strFormulaValue2 = notesItem2w.Text.ToString().Trim();
+                            notesDocFirst = notesViewEntry.Document;
+                            notesItemText = notesDocFirst.GetFirstItem("$TEXT");
+                            if (notesItemText.Text != null) strFormulaValue2 = notesItemText.Text.ToString().Trim();
                         }
                         catch { }
 
@@ -188,11 +188,10 @@ namespace Nsf2Pdf
 
                                 try
                                 {
-                                    string strText = strFolderName;
                                     folderInfo_Write = folderInfo_WriteChild;
                                     folderPath = folderPathChild;
 
-                                    strCurrentFolder = strText;
+                                    strCurrentFolder = strFolderName;
 
                                     string strSubStr = strCurrentFolder;
                                     if (strSubStr.Length > 40)
@@ -202,9 +201,7 @@ namespace Nsf2Pdf
                                     }
                                     strTreePathLabel = strSubStr;
 
-                                    string itemCurr = strCurrentFolder;
-
-                                    string strTempLine = itemCurr;
+                                    string strTempLine = strCurrentFolder;
                                     int iParent_SubFolder = 1;
                                     while (iSavingType == 0)// For Converting to PST only
                                     {
@@ -502,7 +499,7 @@ namespace Nsf2Pdf
 
                                         if (System.IO.Directory.Exists(folderPath)) break;
 
-                                        System.IO.DirectoryInfo objDirInfo2xx1 = System.IO.Directory.CreateDirectory(folderPath);
+                                        System.IO.Directory.CreateDirectory(folderPath);
                                         break;
                                     }
 
@@ -526,7 +523,7 @@ namespace Nsf2Pdf
                                             {
                                                 folderPath = folderPath + '\\' + strSubString2;
 
-                                                System.IO.DirectoryInfo objDirInfo = System.IO.Directory.CreateDirectory(folderPath);
+                                                System.IO.Directory.CreateDirectory(folderPath);
                                             }
                                             else
                                             {
@@ -546,7 +543,7 @@ namespace Nsf2Pdf
                                             {
                                                 folderPath = folderPath + '\\' + strSubString3;
 
-                                                System.IO.DirectoryInfo objDirInfo = System.IO.Directory.CreateDirectory(folderPath);
+                                                System.IO.Directory.CreateDirectory(folderPath);
                                                 break;
                                             }
                                             else
@@ -599,7 +596,6 @@ namespace Nsf2Pdf
                                                 break;
                                             }
 
-                                            int iCntItems2 = iCntItems;
                                             iCntItems = iCntItems + 1;
                                             TotalCount(iCntItems);
 
@@ -943,10 +939,10 @@ namespace Nsf2Pdf
                                                     Domino.NotesDocument noteDoc = notesViewEntry.Document;
 
                                                     string strSummary = string.Empty;
-                                                    string strBody = string.Empty;
-                                                    string strSentItems = string.Empty;
+                                                    string strStartDateTime = string.Empty;
+                                                    string strEndDateTime = string.Empty;
                                                     string strLocation = string.Empty;
-                                                    string strSent = string.Empty;
+                                                    string strDescription = string.Empty;
                                                     try
                                                     {
                                                         Domino.NotesItem notesItem2 = noteDoc.GetFirstItem("Subject");
@@ -957,7 +953,7 @@ namespace Nsf2Pdf
                                                     {
                                                         Domino.NotesItem notesItem2 = noteDoc.GetFirstItem("StartDateTime");
                                                         if (notesItem2 != null && notesItem2.Text != null)
-                                                            strBody = notesItem2.Text;
+                                                            strStartDateTime = notesItem2.Text;
                                                     }
                                                     catch
                                                     {
@@ -967,7 +963,7 @@ namespace Nsf2Pdf
                                                     {
                                                         Domino.NotesItem notesItem2 = noteDoc.GetFirstItem("EndDateTime");
                                                         if (notesItem2 != null && notesItem2.Text != null)
-                                                            strSentItems = notesItem2.Text;
+                                                            strEndDateTime = notesItem2.Text;
                                                     }
                                                     catch
                                                     {
@@ -982,12 +978,12 @@ namespace Nsf2Pdf
                                                     try
                                                     {
                                                         Domino.NotesItem notesItem2 = noteDoc.GetFirstItem("Body");
-                                                        if (notesItem2.Text != null) strSent = notesItem2.Text.ToString().Trim();
+                                                        if (notesItem2.Text != null) strDescription = notesItem2.Text.ToString().Trim();
                                                     }
                                                     catch { }
 
                                                     Aspose.Email.Mail.MailAddressCollection objMailAddressCollection = new Aspose.Email.Mail.MailAddressCollection();
-                                                    Aspose.Email.Mail.Appointment outlookAppointment = new Aspose.Email.Mail.Appointment(strLocation, Convert.ToDateTime(strBody), Convert.ToDateTime(strSentItems), null, objMailAddressCollection);
+                                                    Aspose.Email.Mail.Appointment outlookAppointment = new Aspose.Email.Mail.Appointment(strLocation, Convert.ToDateTime(strStartDateTime), Convert.ToDateTime(strEndDateTime), null, objMailAddressCollection);
                                                     try
                                                     {
                                                         outlookAppointment.Summary = strSummary;
@@ -995,7 +991,7 @@ namespace Nsf2Pdf
                                                     catch { }
                                                     try
                                                     {
-                                                        outlookAppointment.Description = strSent;
+                                                        outlookAppointment.Description = strDescription;
                                                     }
                                                     catch { }
                                                     try
@@ -1004,17 +1000,17 @@ namespace Nsf2Pdf
                                                     }
                                                     catch { }
 
-                                                    Aspose.Email.Outlook.MapiCalendar objMapiApc = new Aspose.Email.Outlook.MapiCalendar(outlookAppointment.Location, outlookAppointment.Summary, outlookAppointment.Description, outlookAppointment.StartDate, outlookAppointment.EndDate);
+                                                    Aspose.Email.Outlook.MapiCalendar objMapiCalendar = new Aspose.Email.Outlook.MapiCalendar(outlookAppointment.Location, outlookAppointment.Summary, outlookAppointment.Description, outlookAppointment.StartDate, outlookAppointment.EndDate);
 
                                                     System.TimeZoneInfo objTZI = System.TimeZoneInfo.Local;
                                                     Aspose.Email.Outlook.MapiCalendarTimeZone tz = new Aspose.Email.Outlook.MapiCalendarTimeZone(objTZI);
-                                                    objMapiApc.StartDateTimeZone = tz;
+                                                    objMapiCalendar.StartDateTimeZone = tz;
 
-                                                    if (objMapiApc != null)
+                                                    if (objMapiCalendar != null)
                                                         if (iSavingType == 0)// For PST only
                                                         {
-                                                            if (objMapiApc != null)
-                                                                folderInfo_Write.AddMapiMessageItem(objMapiApc);
+                                                            if (objMapiCalendar != null)
+                                                                folderInfo_Write.AddMapiMessageItem(objMapiCalendar);
                                                         }
                                                         else
                                                         {
@@ -1037,17 +1033,17 @@ namespace Nsf2Pdf
                                                                 strPath3 = folderPath + "\\" + "Calendar_" + iCntItems.ToString() + ".aba";
                                                                 string strCalendarFile = string.Empty;
                                                                 strCalendarFile = folderPath + "\\" + "Calendar" + ".aba";
-                                                                if (objMapiApc != null)
+                                                                if (objMapiCalendar != null)
                                                                 {
-                                                                    objMapiApc.Save(strPath3, Aspose.Email.Mail.AppointmentSaveFormat.Ics);
+                                                                    objMapiCalendar.Save(strPath3, Aspose.Email.Mail.AppointmentSaveFormat.Ics);
 
                                                                     try
                                                                     {
-                                                                        byte[] ss = File.ReadAllBytes(strPath3);
-                                                                        string sss = System.Text.Encoding.UTF8.GetString(ss);
+                                                                        byte[] byCalendar = File.ReadAllBytes(strPath3);
+                                                                        string strCalendar = System.Text.Encoding.UTF8.GetString(byCalendar);
 
                                                                         if (File.Exists(strCalendarFile)) File.AppendAllText(strCalendarFile, "\r\n");
-                                                                        File.AppendAllText(strCalendarFile, sss);
+                                                                        File.AppendAllText(strCalendarFile, strCalendar);
 
                                                                         File.Delete(strPath3);
                                                                     }
@@ -1071,8 +1067,8 @@ namespace Nsf2Pdf
                                                     Domino.NotesDocument noteDoc = notesViewEntry.Document;
 
                                                     string strTitle = string.Empty;
-                                                    string strBody = string.Empty;
-                                                    string strDueDate2 = string.Empty;
+                                                    string strStartDateTime = string.Empty;
+                                                    string strEndDateTime = string.Empty;
                                                     string strDescription = string.Empty;
                                                     try
                                                     {
@@ -1084,7 +1080,7 @@ namespace Nsf2Pdf
                                                     {
                                                         Domino.NotesItem notesItem2 = noteDoc.GetFirstItem("StartDateTime");
                                                         if (notesItem2 != null && notesItem2.Text != null)
-                                                            strBody = notesItem2.Text;
+                                                            strStartDateTime = notesItem2.Text;
                                                     }
                                                     catch
                                                     {
@@ -1094,7 +1090,7 @@ namespace Nsf2Pdf
                                                     {
                                                         Domino.NotesItem notesItem2 = noteDoc.GetFirstItem("EndDateTime");
                                                         if (notesItem2 != null && notesItem2.Text != null)
-                                                            strDueDate2 = notesItem2.Text;
+                                                            strEndDateTime = notesItem2.Text;
                                                     }
                                                     catch
                                                     {
@@ -1107,20 +1103,20 @@ namespace Nsf2Pdf
                                                     }
                                                     catch { }
 
+                                                    DateTime dtStartDate = DateTime.MinValue;
                                                     DateTime dtDueDate = DateTime.MinValue;
-                                                    DateTime dtCompletedate = DateTime.MinValue;
                                                     try
                                                     {
-                                                        dtDueDate = Convert.ToDateTime(strBody);
+                                                        dtStartDate = Convert.ToDateTime(strStartDateTime);
                                                     }
                                                     catch { }
                                                     try
                                                     {
-                                                        dtCompletedate = Convert.ToDateTime(strDueDate2);
+                                                        dtDueDate = Convert.ToDateTime(strEndDateTime);
                                                     }
                                                     catch { }
 
-                                                    Aspose.Email.Outlook.MapiTask objMapiTask = new Aspose.Email.Outlook.MapiTask(strTitle, strDescription, dtDueDate, dtCompletedate);
+                                                    Aspose.Email.Outlook.MapiTask objMapiTask = new Aspose.Email.Outlook.MapiTask(strTitle, strDescription, dtStartDate, dtDueDate);
                                                     if (iSavingType == 0)// For PST only
                                                     {
                                                         if (objMapiTask != null)
@@ -1335,8 +1331,7 @@ namespace Nsf2Pdf
 
                                                 try
                                                 {
-                                                    string strDateTemp = strPostedDate;
-                                                    objMailMessage.Date = Convert.ToDateTime(strDateTemp);
+                                                    objMailMessage.Date = Convert.ToDateTime(strPostedDate);
                                                 }
                                                 catch { }
 
@@ -1383,20 +1378,16 @@ namespace Nsf2Pdf
                                                         {
                                                             string strFileName = string.Empty;
                                                             string strPath2 = string.Empty;
-                                                            strFileName = NewMailSubject(mailMessage, iCntItems2 + 1);
+                                                            strFileName = NewMailSubject(mailMessage, iCntItems);
                                                             strPath2 = folderPath + "\\" + strFileName + ".msg";
                                                             if (System.IO.File.Exists(strPath2))
                                                             {
-                                                                strPath2 = string.Empty;
                                                                 strPath2 = folderPath + "\\" + strFileName + " - " + iCntItems.ToString() + ".msg";
                                                             }
 
                                                             try
                                                             {
-                                                                using (FileStream fstreamX = System.IO.File.Create(strPath2))
-                                                                {
-                                                                    System.IO.File.Create(strPath2).Close();
-                                                                }
+                                                                System.IO.File.Create(strPath2).Close();
                                                             }
                                                             catch { }
                                                             if (System.IO.File.Exists(strPath2)) System.IO.File.Delete(strPath2);
@@ -1410,20 +1401,16 @@ namespace Nsf2Pdf
                                                             {
                                                                 string strFileName = string.Empty;
                                                                 string strPath2 = string.Empty;
-                                                                strFileName = NewMailSubject(mailMessage, iCntItems2 + 1);
+                                                                strFileName = NewMailSubject(mailMessage, iCntItems);
                                                                 strPath2 = folderPath + "\\" + strFileName + ".mht";
                                                                 if (System.IO.File.Exists(strPath2))
                                                                 {
-                                                                    strPath2 = string.Empty;
                                                                     strPath2 = folderPath + "\\" + strFileName + " - " + iCntItems.ToString() + ".mht";
                                                                 }
 
                                                                 try
                                                                 {
-                                                                    using (FileStream fstreamX = System.IO.File.Create(strPath2))
-                                                                    {
-                                                                        System.IO.File.Create(strPath2).Close();
-                                                                    }
+                                                                    System.IO.File.Create(strPath2).Close();
                                                                 }
                                                                 catch { }
                                                                 if (System.IO.File.Exists(strPath2)) System.IO.File.Delete(strPath2);
@@ -1441,20 +1428,16 @@ namespace Nsf2Pdf
                                                                     Aspose.Email.Mail.MailMessage msgMailTemp = Aspose.Email.Mail.MailMessage.Load(strPath2);
                                                                     string strFileName = string.Empty;
                                                                     string strPath22 = string.Empty;
-                                                                    strFileName = NewMailSubject(mailMessage, iCntItems2 + 1);
+                                                                    strFileName = NewMailSubject(mailMessage, iCntItems);
                                                                     strPath22 = folderPath + "\\" + strFileName + ".abw";
                                                                     if (System.IO.File.Exists(strPath22))
                                                                     {
-                                                                        strPath22 = string.Empty;
                                                                         strPath22 = folderPath + "\\" + strFileName + " - " + iCntItems.ToString() + ".abw";
                                                                     }
 
                                                                     try
                                                                     {
-                                                                        using (FileStream fstreamX = System.IO.File.Create(strPath22))
-                                                                        {
-                                                                            System.IO.File.Create(strPath22).Close();
-                                                                        }
+                                                                        System.IO.File.Create(strPath22).Close();
                                                                     }
                                                                     catch { }
                                                                     if (System.IO.File.Exists(strPath22)) System.IO.File.Delete(strPath22);
@@ -1535,20 +1518,16 @@ namespace Nsf2Pdf
                                                         {
                                                             string strFileName = string.Empty;
                                                             string strPath2 = string.Empty;
-                                                            strFileName = NewMailSubject(mailMessage, iCntItems2 + 1);
+                                                            strFileName = NewMailSubject(mailMessage, iCntItems);
                                                             strPath2 = folderPath + "\\" + strFileName + ".abm";
                                                             if (System.IO.File.Exists(strPath2))
                                                             {
-                                                                strPath2 = string.Empty;
                                                                 strPath2 = folderPath + "\\" + strFileName + " - " + iCntItems.ToString() + ".abm";
                                                             }
 
                                                             try
                                                             {
-                                                                using (FileStream fstreamX = System.IO.File.Create(strPath2))
-                                                                {
-                                                                    System.IO.File.Create(strPath2).Close();
-                                                                }
+                                                                System.IO.File.Create(strPath2).Close();
                                                             }
                                                             catch { }
                                                             if (System.IO.File.Exists(strPath2)) System.IO.File.Delete(strPath2);
@@ -1640,20 +1619,16 @@ namespace Nsf2Pdf
 
                                                                 string strMsgClassTemp = string.Empty;
                                                                 string strFileName = string.Empty;
-                                                                strMsgClassTemp = NewMailSubject(msgMailTemp, iCntItems2 + 1);
+                                                                strMsgClassTemp = NewMailSubject(msgMailTemp, iCntItems);
                                                                 strFileName = folderPath + "\\" + strMsgClassTemp + ".pdf";
                                                                 if (System.IO.File.Exists(strFileName))
                                                                 {
-                                                                    strFileName = string.Empty;
                                                                     strFileName = folderPath + "\\" + strMsgClassTemp + " - " + iCntItems.ToString() + ".pdf";
                                                                 }
 
                                                                 try
                                                                 {
-                                                                    using (FileStream fstreamX = System.IO.File.Create(strFileName))
-                                                                    {
-                                                                        System.IO.File.Create(strFileName).Close();
-                                                                    }
+                                                                    System.IO.File.Create(strFileName).Close();
                                                                 }
                                                                 catch { }
                                                                 if (System.IO.File.Exists(strFileName)) System.IO.File.Delete(strFileName);
@@ -1743,20 +1718,16 @@ namespace Nsf2Pdf
                                                         {
                                                             string strFileName = string.Empty;
                                                             string strPath2 = string.Empty;
-                                                            strFileName = NewMailSubject(mailMessage, iCntItems2 + 1);
+                                                            strFileName = NewMailSubject(mailMessage, iCntItems);
                                                             strPath2 = folderPath + "\\" + strFileName + ".abm";
                                                             if (System.IO.File.Exists(strPath2))
                                                             {
-                                                                strPath2 = string.Empty;
                                                                 strPath2 = folderPath + "\\" + strFileName + " - " + iCntItems.ToString() + ".abm";
                                                             }
 
                                                             try
                                                             {
-                                                                using (FileStream fstreamX = System.IO.File.Create(strPath2))
-                                                                {
-                                                                    System.IO.File.Create(strPath2).Close();
-                                                                }
+                                                                System.IO.File.Create(strPath2).Close();
                                                             }
                                                             catch { }
                                                             if (System.IO.File.Exists(strPath2)) System.IO.File.Delete(strPath2);
@@ -1769,20 +1740,16 @@ namespace Nsf2Pdf
                                                         {
                                                             string strFileName = string.Empty;
                                                             string strPath2 = string.Empty;
-                                                            strFileName = NewMailSubject(mailMessage, iCntItems2 + 1);
+                                                            strFileName = NewMailSubject(mailMessage, iCntItems);
                                                             strPath2 = folderPath + "\\" + strFileName + ".dxl";
                                                             if (System.IO.File.Exists(strPath2))
                                                             {
-                                                                strPath2 = string.Empty;
                                                                 strPath2 = folderPath + "\\" + strFileName + " - " + iCntItems.ToString() + ".dxl";
                                                             }
 
                                                             try
                                                             {
-                                                                using (FileStream fstreamX = System.IO.File.Create(strPath2))
-                                                                {
-                                                                    System.IO.File.Create(strPath2).Close();
-                                                                }
+                                                                System.IO.File.Create(strPath2).Close();
                                                             }
                                                             catch { }
                                                             if (System.IO.File.Exists(strPath2)) System.IO.File.Delete(strPath2);
