@@ -60,14 +60,14 @@ namespace Nsf2Pdf
                 string strDestinationFolder = txtDestination.Text;
                 SetControlStatus();
 
-                DialogResult dlgResult = TopMostMessageBox.Show(strMsg, Title);
+                TopMostMessageBox.Show(strMsg, Title);
 
                 if (chkIncludeBodyCBChecked)
                 {
                     strMsg = @"Inline Images extracted from the .eml files can be " +
                         @"viewed in the folder \2.inlineimages." +
                         @"It the internal ref is always \2.inlineimages\messageitems\.";
-                    DialogResult dlgResult1 = TopMostMessageBox.Show(strMsg, Title);
+                    TopMostMessageBox.Show(strMsg, Title);
                 }
                 if (Directory.Exists(strDestinationFolder))
                 {
@@ -86,7 +86,7 @@ namespace Nsf2Pdf
             }
             catch (Exception ex)
             {
-                DialogResult dlgResult = System.Windows.Forms.MessageBox.Show(ex.Message);
+                System.Windows.Forms.MessageBox.Show(ex.Message);
             }
         }
 

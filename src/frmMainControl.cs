@@ -141,7 +141,7 @@ namespace Nsf2Pdf
 					string DestDirPath = PathExtensionName + "\\NSF-PDFFILES-" + datetime;
 					// CreateDirectory does not fail if the folder already exists, so choosing the
 					// same parent twice on one day reuses the folder.
-					DirectoryInfo di = Directory.CreateDirectory(DestDirPath);
+					Directory.CreateDirectory(DestDirPath);
 					txtDestination.Text = DestDirPath;
 					// This records which output kind was chosen, a folder or a single file.
 					strOutputKind = "Directory";
@@ -281,11 +281,11 @@ namespace Nsf2Pdf
                     ext = ((filename.ToLower().EndsWith(".dll")) || (filename.ToLower().EndsWith(".exe")));
                     if (!ext)
                     {
-                        int i = fileList.Add(filename);
+                        fileList.Add(filename);
                         alElement = new ArrayListElement();
                         alElement.FileName = filename;
                         cnter++;
-                        int z = files.Add(alElement);   
+                        files.Add(alElement);   
                     }
                 }
             }
