@@ -108,8 +108,6 @@ namespace Nsf2Pdf
                     return;
                 }
 
-                int nIndex = strSourceFolder.Length;
-
                 int nflist = 0;
                 for (nflist = 0; nflist < fileList.Count; nflist++)
                 {
@@ -122,7 +120,7 @@ namespace Nsf2Pdf
                         // "C:\mail\Export" and the file "C:\mail\Export\Inbox\a.eml", the kept
                         // text is "Export\Inbox\a.eml" and the folder is "Export\Inbox". This
                         // assumes every listed file lies under strSourceFolder.
-                        nIndex = strSourceFolder.LastIndexOf('\\');
+                        int nIndex = strSourceFolder.LastIndexOf('\\');
                         strfolder =fileList[nflist].ToString().Substring(nIndex + 1);
                         nIndex = strfolder.LastIndexOf('\\');
                         if (nIndex!=-1)
